@@ -8,6 +8,9 @@ public partial class DataManager : MonoBehaviour {
 
     // Use this for initialization
     void Awake() {
+        instance = this;
+        DontDestroyOnLoad(gameObject);
+
         // Awake builds every container and default record before anything else can read them, so
         // other components must not touch this manager's state until Awake has run.
         mDungeonObjectList = new Dictionary<HDDefine.DungeonType, DungeonObject>();

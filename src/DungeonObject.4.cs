@@ -14,10 +14,10 @@ public partial class DungeonObject : MonoBehaviour
         //팀 딜
         HDStruct.MiniMax Range;
         int heroIndex = 0;
-        // Dungeon types at or above DragonRaid take the hero from the current deck. Lower types
+        // Dungeon types at or above GoldDungeon take the hero from the current deck. Lower types
         // use five fixed slots per dungeon type. This check depends on the order of the
-        // DungeonType enum, so new types must be placed on the correct side of DragonRaid.
-        if ( (int)mDungeonType >= (int)HDDefine.DungeonType.DragonRaid )
+        // DungeonType enum, so new types must be placed on the correct side of GoldDungeon.
+        if ( (int)mDungeonType >= (int)HDDefine.DungeonType.GoldDungeon )
         {
             heroIndex = DM.vDeckStorage[DM.mDeckType].HeroIndexs[Index];
         }
@@ -30,9 +30,9 @@ public partial class DungeonObject : MonoBehaviour
         Range.Min = (int)mDungeonEquipObjects[Index].mUO.mFixAttack.Min.Value;
         Range.Max = (int)mDungeonEquipObjects[Index].mUO.mFixAttack.Max.Value;
 
-        // The hero's own attack value is added only in the non-raid dungeons, the same ones that
+        // The hero's own attack value is added only in the normal dungeons, the same ones that
         // take the fixed five-slot party.
-        if ( (int)mDungeonType < (int)HDDefine.DungeonType.DragonRaid )
+        if ( (int)mDungeonType < (int)HDDefine.DungeonType.GoldDungeon )
         {
             Range.Min += DataManager.instance.vHeroList[heroIndex].nAttackValue;
             Range.Max += DataManager.instance.vHeroList[heroIndex].nAttackValue;
@@ -75,7 +75,7 @@ public partial class DungeonObject : MonoBehaviour
         // both enums must keep their order.
         if ( mDungeonEquipObjects[Index].mUO.stat.mAttributeType >= HDDefine.AttributeType.Fire && mDungeonEquipObjects[Index].mUO.stat.mAttributeType < HDDefine.AttributeType.Neutral )
         {
-            if ( (int)mDungeonType < (int)HDDefine.DungeonType.DragonRaid )
+            if ( (int)mDungeonType < (int)HDDefine.DungeonType.GoldDungeon )
             {
                 value += (int)( DM.GetJobAbilityValue( Index, (HDDefine.HeroJobAbilityType)( mDungeonEquipObjects[Index].mUO.stat.mAttributeType + 4 ), mDungeonType ) * 100f );
             }
@@ -112,7 +112,7 @@ public partial class DungeonObject : MonoBehaviour
 
         value += DM.GetBuildingAbilityValue( (HDDefine.VillageAbilityType)( 1 + (int)mDungeonEquipObjects[Index].mUO.stat.sGrade.Value - 1 ) ) * 100f;
         value += DM.GetBuildingAbilityValue( (HDDefine.VillageAbilityType)( 20 + (int)mDungeonEquipObjects[Index].mUO.stat.mAttributeType ) ) * 100f;
-        if ( (int)mDungeonType < (int)HDDefine.DungeonType.DragonRaid )
+        if ( (int)mDungeonType < (int)HDDefine.DungeonType.GoldDungeon )
         {
             value += Common.PartyLevelPerAttValue * mDungeonData.mPartyLevel.Value * 100f;
         }
@@ -405,9 +405,9 @@ public partial class DungeonObject : MonoBehaviour
     /// </summary>
     void NormalAttack( int Index, int damage, bool isCritical, bool isDouble = false )
     {
-        // The dungeon attack buff applies only to the non-raid types and is applied here, to each
+        // The dungeon attack buff applies only to the normal dungeons and is applied here, to each
         // hit separately. Double and triple strikes therefore each get it too.
-        if ( (int)mDungeonType < (int)HDDefine.DungeonType.DragonRaid && DM.vBuffData[mDungeonType][HDDefine.BuffType.AttUp].bUseFlag )
+        if ( (int)mDungeonType < (int)HDDefine.DungeonType.GoldDungeon && DM.vBuffData[mDungeonType][HDDefine.BuffType.AttUp].bUseFlag )
         {
             damage = (int)( damage * DM.BuffActiveAccValue( mDungeonType ) );
         }

@@ -19,11 +19,10 @@ namespace UnityEngine
             var c = (Component)System.Activator.CreateInstance(GetType());
             c.mGameObject = owner;
             c.name = name;
-            bool engine = GetType().Assembly == typeof(Component).Assembly;
             for (System.Type t = GetType(); t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
                 {
-                    if (!engine && !f.IsPublic) continue;
+                    if ((t.Assembly != typeof(Component).Assembly && !f.IsPublic) || t == typeof(MonoBehaviour)) continue;
                     object v = f.GetValue(this);
                     if (v is System.Array a) v = a.Clone();
                     else if (v is System.Collections.IList && v.GetType().IsGenericType) v = System.Activator.CreateInstance(v.GetType(), v);

@@ -21,6 +21,13 @@ namespace UnityEngine
             Player.Objects.Add(this);
         }
 
+        public static GameObject Find(string name)
+        {
+            for (int i = Player.Objects.Count - 1; i >= 0; i--)
+                if (Player.Objects[i].name == name && Player.Objects[i].activeInHierarchy) return Player.Objects[i];
+            return null;
+        }
+
         public Transform transform { get { return (Transform)mComponents[0]; } }
 
         public GameObject gameObject { get { return this; } }

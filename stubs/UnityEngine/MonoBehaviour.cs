@@ -35,7 +35,17 @@ namespace UnityEngine
             {
                 MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 if (m == null) continue;
-                object r = m.Invoke(this, null);
+                object r;
+                try
+                {
+                    r = m.Invoke(this, null);
+                }
+                catch (TargetInvocationException ex)
+                {
+                    // Unity logs an exception of one script and goes on with the frame.
+                    Debug.LogException(ex.InnerException);
+                    return;
+                }
                 if (r is IEnumerator e) StartCoroutine(e);
                 return;
             }
@@ -69,7 +79,15 @@ namespace UnityEngine
             {
                 if (co.mDone || !mCoroutines.Contains(co)) continue;
                 if (co.Waiting()) continue;
-                co.Step();
+                try
+                {
+                    co.Step();
+                }
+                catch (Exception ex)
+                {
+                    Debug.LogException(ex);
+                    co.mDone = true;
+                }
                 if (co.mDone) mCoroutines.Remove(co);
             }
         }

@@ -11,6 +11,12 @@ namespace UnityEngine
 
         public MainModule main { get { return new MainModule(this); } }
 
+        public Color startColor
+        {
+            get { return mStartColor; }
+            set { mStartColor = value; }
+        }
+
         public void Play()
         {
             if (isPlaying) return;
@@ -37,7 +43,11 @@ namespace UnityEngine
         {
             public Color color;
 
-            public MinMaxGradient(Color color) { this.color = color; }
+            public Color colorMin;
+
+            public MinMaxGradient(Color color) { this.color = color; colorMin = color; }
+
+            public MinMaxGradient(Color min, Color max) { colorMin = min; color = max; }
 
             public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
         }

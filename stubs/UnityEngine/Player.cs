@@ -16,6 +16,7 @@ namespace UnityEngine
         {
             FrameCount++;
             Time.Advance();
+            SceneManagement.SceneManager.LoadPending();
             Behaviours.RemoveAll(b => b.mDestroyed);
             MonoBehaviour[] live = Behaviours.ToArray();
             foreach (MonoBehaviour b in live)
@@ -52,6 +53,8 @@ namespace UnityEngine
             QuitRequested = false;
             FrameCount = 0;
             Time.Reset();
+            SceneManagement.SceneManager.Reset();
+            Input.Reset();
             PlayerPrefs.Reload();
         }
     }

@@ -37,6 +37,8 @@ namespace UnityEngine
 
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
 
+        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+
         public override bool Equals(object other) { return other is Vector3 v && this == v; }
 
         public override int GetHashCode() { return (x, y, z).GetHashCode(); }

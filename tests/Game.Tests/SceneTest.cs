@@ -6,13 +6,30 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test starts from an empty scene and empty PlayerPrefs; the game's managers are singletons.
+// One game server stand-in serves the whole run, since Common.commonURL is read once.
 public abstract class SceneTest : IDisposable
 {
+    protected static readonly GameServer.Server Server = StartServer();
+    protected static readonly string ServerUrl = "http://127.0.0.1:" + Server.Port + "/";
+
+    static GameServer.Server StartServer()
+    {
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        var server = new GameServer.Server(port);
+        server.Start();
+        return server;
+    }
+
     protected readonly string PrefsFile = Path.Combine(Path.GetTempPath(), "game-tests-prefs-" + Guid.NewGuid().ToString("N") + ".json");
 
     protected SceneTest()
     {
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", PrefsFile);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", ServerUrl);
+        Environment.SetEnvironmentVariable("GAME_SERVER_SIGN_RESULT", null);
         Player.Reset();
     }
 

@@ -1,0 +1,5 @@
+using LitJson;
+
+public class DailyRewardData : LocalData<JsonData>
+{
+}

@@ -1,0 +1,6 @@
+global using SocialType = EltaLio.SocialType;
+
+namespace EltaLio
+{
+    public enum SocialType { GooglePlay, GameCenter, Facebook, Kakao }
+}

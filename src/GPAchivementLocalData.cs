@@ -1,0 +1,7 @@
+public class GPAchivementLocalData
+{
+    public HDDefine.AchievementType eAchievementType;
+    public int nCondition;
+    public string strAchievementID;
+    public bool bCompleteFlag;
+}

@@ -1,0 +1,5 @@
+using HDStruct;
+
+public class GuideMissionData : LocalData<GuideData>
+{
+}

@@ -1,0 +1,15 @@
+namespace HDModel
+{
+    public enum CloudResultCode
+    {
+        SaveSuccess,
+        SaveFailed,
+        LoadSuccess,
+        LoadFailed,
+        LowAppVersion,
+        EmptySaveData,
+        LessPlayTime,
+        TokenMissMatch,
+        UnknownError,
+    }
+}

@@ -1,0 +1,9 @@
+namespace HDNetwork
+{
+    public enum HDNetworkCode
+    {
+        NetworkSuccess,
+        NetworkPoor,
+        NotReachable,
+    }
+}

@@ -1,0 +1,8 @@
+namespace HDStruct
+{
+    public class AchievementInfo
+    {
+        public int nOrder;
+        public int nNowCompleteCount;
+    }
+}

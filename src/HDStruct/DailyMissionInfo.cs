@@ -1,0 +1,10 @@
+namespace HDStruct
+{
+    public class DailyMissionInfo
+    {
+        public HDDefine.DailyMissionType eType;
+        public int nCompleteCount;
+        public int nCompleteCondition;
+        public bool bGetFlag;
+    }
+}

@@ -1,0 +1,8 @@
+namespace HDStruct
+{
+    public class DragonRaidMonData
+    {
+        public int nMonsterLevel;
+        public int nLimitTime;
+    }
+}

@@ -1,0 +1,9 @@
+namespace HDStruct
+{
+    public class LegendForgeInfo
+    {
+        public int nWeaponIndex;
+        public int nGetCount;
+        public int nReinforce;
+    }
+}

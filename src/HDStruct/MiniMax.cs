@@ -1,0 +1,8 @@
+namespace HDStruct
+{
+    public struct MiniMax
+    {
+        public int Min;
+        public int Max;
+    }
+}

@@ -1,0 +1,8 @@
+namespace HDStruct
+{
+    public struct MiniMaxFloat
+    {
+        public float Min;
+        public float Max;
+    }
+}

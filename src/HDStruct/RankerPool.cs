@@ -1,0 +1,6 @@
+namespace HDStruct
+{
+    public class RankerPool
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace HDStruct
+{
+    public class VillageHeroInfo
+    {
+        public int nAttackValue;
+        public int nOpenVillagePoint;
+    }
+}

@@ -1,0 +1,7 @@
+namespace HDStruct
+{
+    public class WeaponLevelInfo
+    {
+        public int mExp;
+    }
+}

@@ -1,0 +1,5 @@
+using HDStruct;
+
+public class HeroJobData : LocalData<HeroJobLocalData>
+{
+}

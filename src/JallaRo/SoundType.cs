@@ -1,0 +1,8 @@
+namespace JallaRo
+{
+    public enum SoundType
+    {
+        BGM,
+        SOUND,
+    }
+}

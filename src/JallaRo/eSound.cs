@@ -1,0 +1,47 @@
+namespace JallaRo
+{
+    public enum eSound
+    {
+        None,
+
+        TitleBGM,
+        DungeonBGM,
+        DungeonBGM2,
+        SpecialDungeonBGM,
+        VillageBGM,
+
+        Door,
+        Hit1,
+        Hit2,
+        Hit3,
+        Hit4,
+        Hit5,
+        Hit6,
+        Hit7,
+        ButtonClick,
+        AchievementGet,
+        ItemGet,
+        ReinforceMaterial,
+        SkillUse,
+        DoubleAttack,
+        TripleAttack,
+        BackButtonClick,
+        AbilityReset,
+        BossStart,
+        ConstructureComplete,
+        Disassamble,
+        HeroHouseLevelUp,
+        JobReinforce,
+        LegendItemGet,
+        LevelupPopupLevelUp,
+        ReinforceComplete,
+        ReinforceFailed,
+        ReinforceSuccess,
+        Repair,
+        Sell,
+        SkillUsePossible,
+        SlideButton,
+        Mix,
+        Gamble,
+    }
+}

@@ -1,0 +1,4 @@
+public class LegendWeaponLocalData
+{
+    public int nWeaponIndex;
+}

@@ -1,0 +1,4 @@
+public class MagicStoneStoreLocalData
+{
+    public int nMagicStone;
+}

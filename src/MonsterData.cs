@@ -1,0 +1,5 @@
+using HDStruct;
+
+public class MonsterData : LocalData<MonsterInfoData>
+{
+}

@@ -1,0 +1,5 @@
+using LitJson;
+
+public class TicketStore : LocalData<JsonData>
+{
+}

@@ -1,0 +1,6 @@
+public class VillageAbilityInfoData
+{
+    public float mLevelPerAbility;
+    public int mCost;
+    public int mLevelPerCost;
+}

@@ -1,0 +1,10 @@
+// Stand-in for NGUI's TweenPosition: moves its transform's local position from one point to another.
+using UnityEngine;
+
+public class TweenPosition : UITweener
+{
+    public Vector3 from;
+    public Vector3 to;
+
+    protected override void OnUpdate(float factor) { transform.localPosition = from * (1f - factor) + to * factor; }
+}

@@ -1,0 +1,13 @@
+// Stand-in for NGUI's UISlider: a progress value between 0 and 1.
+using UnityEngine;
+
+public class UISlider : MonoBehaviour
+{
+    float mValue = 1f;
+
+    public float value
+    {
+        get { return mValue; }
+        set { mValue = value < 0f ? 0f : value > 1f ? 1f : value; }
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Diagnostics;
+using HDDefine;
+using HDPopup;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The first scene as the player builds it, signing in against the server stand-in.
+public class TitleTest : SceneTest
+{
+    static TitleScript StartTitle()
+    {
+        SceneManager.RegisterBuilder("Logo", Scenes.BuildLogo);
+        SceneManager.RegisterBuilder("Game", Scenes.BuildGame);
+        SceneManager.LoadScene("Logo");
+        Player.Frame();
+        return UnityEngine.Object.FindObjectOfType<TitleScript>();
+    }
+
+    static void FramesUntil(Func<bool> done)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        while (!done() && clock.Elapsed.TotalSeconds < 20) Player.Frame();
+        Assert.True(done());
+    }
+
+    [Fact]
+    public void SignInShowsTheStartButtonAndItsTapLoadsTheGame()
+    {
+        TitleScript title = StartTitle();
+
+        FramesUntil(() => title.TitleButton.gameObject.activeSelf);
+
+        Assert.False(string.IsNullOrEmpty(DataManager.instance.UniqueID));
+        Assert.StartsWith("Player", DataManager.instance.mNickName);
+        Assert.False(string.IsNullOrEmpty(DataManager.instance.mServerConfirmToken));
+        Assert.Equal(1, DataManager.instance.sActionCount.Value);
+        Assert.True(PlayerPrefs.HasKey("SaveData"));
+
+        Assert.True(title.TitleButton.Tap());
+        FramesUntil(() => SceneManager.GetActiveScene().name == "Game");
+    }
+
+    [Fact]
+    public void ForcedUpdateShowsItsPopupAndNoStartButton()
+    {
+        Environment.SetEnvironmentVariable("GAME_SERVER_SIGN_RESULT", "-6");
+        TitleScript title = StartTitle();
+
+        FramesUntil(() => PopupManager.instance.GetPopup<SelectPopup>(PopupType.SelectPopup) != null);
+
+        SelectPopup popup = PopupManager.instance.GetPopup<SelectPopup>(PopupType.SelectPopup);
+        Assert.Equal(HDTextLanguage.TextManager.instance.GetText("NeedUpdateTitleText"), popup.TitleLabel.text);
+        Frames(30);
+        Assert.False(title.TitleButton.gameObject.activeSelf);
+    }
+}
