@@ -143,6 +143,7 @@ public class GameScript : SceneBase
         DungeonType type = (DungeonType)DM.mDungeonCount;
 
         GameObject dungeonGameObject = Instantiate(DungeonPrefab);
+        dungeonGameObject.name = type.ToString();
         dungeonGameObject.transform.parent = uiGrid.transform;
         dungeonGameObject.transform.localScale = Vector3.one;
         dungeonGameObject.transform.localPosition = new Vector3(uiGrid.cellWidth * (int)type, 0);

@@ -11,6 +11,14 @@ public class EventDelegate
 
     public void Execute() { mCallback?.Invoke(); }
 
+    // A handler on an object inside an instantiated copy is bound to the copy, as NGUI's target is.
+    internal EventDelegate Remapped(System.Collections.Generic.Dictionary<UnityEngine.Object, UnityEngine.Object> map)
+    {
+        if (mCallback != null && mCallback.Target is UnityEngine.Object target && map.TryGetValue(target, out UnityEngine.Object copy))
+            return new EventDelegate((Callback)System.Delegate.CreateDelegate(typeof(Callback), copy, mCallback.Method));
+        return this;
+    }
+
     public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
         var del = new EventDelegate(callback);

@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> mComponents = new List<Component>();
         internal bool mKeepOnLoad;
-        bool mActive = true;
+        internal bool mActive = true;
 
         public GameObject() : this("New Game Object") { }
 

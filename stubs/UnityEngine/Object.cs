@@ -82,6 +82,7 @@ namespace UnityEngine
                     else if (v is IList l && !(v is string))
                         for (int i = 0; i < l.Count; i++)
                             if (l[i] is Object e && map.TryGetValue(e, out Object me)) l[i] = me;
+                            else if (l[i] is EventDelegate d) l[i] = d.Remapped(map);
                 }
         }
     }

@@ -38,6 +38,14 @@ namespace UnityEngine
             return !b.mDestroyed && b.enabled && b.gameObject.activeInHierarchy;
         }
 
+        // A tree that the host built as a prefab asset: out of the scene, active, its scripts not awoken.
+        public static void MakePrefab(GameObject root)
+        {
+            foreach (Transform child in root.transform.mChildren) MakePrefab(child.gameObject);
+            Objects.Remove(root);
+            root.mActive = true;
+        }
+
         public static void Quit()
         {
             foreach (MonoBehaviour b in Behaviours.ToArray())

@@ -24,9 +24,22 @@ namespace UnityEngine
 
         public Transform GetChild(int index) { return mChildren[index]; }
 
+        public Transform Find(string childName)
+        {
+            foreach (Transform child in mChildren)
+                if (child.gameObject.name == childName) return child;
+            return null;
+        }
+
         public void SetParent(Transform value)
         {
             if (ReferenceEquals(mParent, value)) return;
+            for (Transform t = value; t != null; t = t.mParent)
+                if (ReferenceEquals(t, this))
+                {
+                    Debug.Log("Setting the parent of " + gameObject.name + " to itself or its child is refused, as Unity does.\n" + System.Environment.StackTrace);
+                    return;
+                }
             bool before = gameObject.activeInHierarchy;
             mParent?.mChildren.Remove(this);
             mParent = value;
