@@ -629,7 +629,8 @@ public partial class DungeonObject : MonoBehaviour
 
     public void ClickLockButton()
     {
-       
+        if (mDungeonState == DungeonState.Lock)
+            HDPopup.PopupManager.instance.CreateToast(mDungeonLockLabel.text, true);
     }
 
     public void DungeonEquipInfoRefresh(bool DurabilityRefresh = false, bool InitFlag = false, bool FirstUse = false)

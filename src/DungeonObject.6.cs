@@ -172,5 +172,6 @@ public partial class DungeonObject : MonoBehaviour // 던전 클래스 (타입 �
 			DM.GM.mBottomDPSLabel.text = string.Format(Common.numberFormat, lDPS);
 
 		mLongDPS = lDPS;
+		mDPS = lDPS;
 	}
 }

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// A pool of objects made from one prefab under one parent, handed out in turn: when all are in
-/// play the oldest is used again. A prefab without the component gets it added.
+/// play the oldest is used again. A prefab without the component (missing art) gets it added,
+/// with the parts that its fields name made on the object itself.
 /// </summary>
 public class HDStorageObject<T> where T : Component
 {
@@ -21,6 +22,13 @@ public class HDStorageObject<T> where T : Component
             if (storageObject == null)
             {
                 storageObject = (T)go.AddComponent(typeof(T));
+                foreach (System.Reflection.FieldInfo field in typeof(T).GetFields())
+                {
+                    if (field.FieldType == typeof(Transform))
+                        field.SetValue(storageObject, go.transform);
+                    else if (typeof(Component).IsAssignableFrom(field.FieldType) && field.GetValue(storageObject) == null)
+                        field.SetValue(storageObject, go.AddComponent(field.FieldType));
+                }
             }
             go.SetActive(false);
             vObjectList.Add(storageObject);

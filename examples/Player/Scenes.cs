@@ -37,6 +37,7 @@ public static class Scenes
         {
             DungeonEquipObject slot = dungeon.mDungeonEquipObjects[i];
             EventDelegate.Add(slot.mUBackgroundButton.onClick, slot.ClickItem);
+            slot.InabilityObject.SetActive(false);
         }
         Button(prefab, "BossChallengeButton", dungeon.ClickBossChallengeButton);
         Button(prefab, "SkillSlot1", dungeon.ClickSkillSlot1);

@@ -38,12 +38,17 @@ namespace UnityEngine
             return !b.mDestroyed && b.enabled && b.gameObject.activeInHierarchy;
         }
 
-        // A tree that the host built as a prefab asset: out of the scene, active, its scripts not awoken.
+        // A tree that the host built as a prefab asset: out of the scene, its root active, its scripts not awoken.
         public static void MakePrefab(GameObject root)
         {
-            foreach (Transform child in root.transform.mChildren) MakePrefab(child.gameObject);
-            Objects.Remove(root);
+            RemoveTree(root);
             root.mActive = true;
+        }
+
+        static void RemoveTree(GameObject root)
+        {
+            foreach (Transform child in root.transform.mChildren) RemoveTree(child.gameObject);
+            Objects.Remove(root);
         }
 
         public static void Quit()

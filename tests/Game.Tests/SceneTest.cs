@@ -20,6 +20,8 @@ public abstract class SceneTest : IDisposable
         listener.Stop();
         var server = new GameServer.Server(port);
         server.Start();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/");
+        Assert.Equal("http://127.0.0.1:" + port + "/", Common.commonURL);
         return server;
     }
 
