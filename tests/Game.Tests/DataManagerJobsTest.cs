@@ -428,12 +428,12 @@ public class DataManagerJobsTest : DataManagerTestBase
         DM.sendVOC("player@example.com", "help me");
         DM.sendGetSuperItem("Hero", "Gamble", 21, "WeaponName_21", 300);
 
-        WaitFor(() => Recorded("/voc-api.example/dev/voc", marker) != null && Recorded("/hooks.slack.com/services/VOC_WEBHOOK_PLACEHOLDER", marker) != null);
+        WaitFor(() => Recorded("/voc-api.example/dev/voc", marker) != null && Recorded("/hooks.slack.com/services/GAMBLE_WEBHOOK_PLACEHOLDER", marker) != null);
         string voc = Recorded("/voc-api.example/dev/voc", marker)["body"].ToString();
         Assert.Contains("player@example.com", voc);
         Assert.Contains("help me", voc);
         Assert.Contains("4321", voc);
-        string item = Recorded("/hooks.slack.com/services/VOC_WEBHOOK_PLACEHOLDER", marker)["body"].ToString();
+        string item = Recorded("/hooks.slack.com/services/GAMBLE_WEBHOOK_PLACEHOLDER", marker)["body"].ToString();
         Assert.Contains("`[ItemIndex]` : 21", item);
         Assert.Contains(Text("WeaponName_21"), item);
         Assert.Contains("`[Consumed Gem]` : 300", item);
