@@ -163,73 +163,18 @@ public partial class DataManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The stored counterpart of BuyNetworkItemCommonProcess: the same tier odds and mGambleFlag
-    /// draw, but the weapon takes the next UniversalIndex, is stored, gets its skills by index and
-    /// is counted against its group. Returns the index.
+    /// The stored counterpart of BuyNetworkItemCommonProcess: the same draw, but the weapon takes
+    /// the next UniversalIndex, is stored and is counted against its group. Returns the index.
     /// </summary>
     private int BuyGambleCommonProcess(ItemGambleType gType, Grade grade)
     {
-        int nRandomTier = 0;
-        switch (gType)
-        {
-            case ItemGambleType.Normal:
-            case ItemGambleType.Best:
-            case ItemGambleType.Gamble3:
-                nRandomTier = GetGambleRandomTier(grade, Common.BestGambleTier);
-                break;
-            default:
-                nRandomTier = GetGambleRandomTier(grade, Common.FreeGambleRewardTier);
-                break;
-        }
-        List<WeaponInfo> AccList = mWeaponData.GetItem(grade, nRandomTier);
-        int tRandomIndex = UnityEngine.Random.Range(0, AccList.Count);
-        WeaponInfo item = AccList[tRandomIndex];
-        while (!item.mGambleFlag)
-        {
-            tRandomIndex = UnityEngine.Random.Range(0, AccList.Count);
-            item = AccList[tRandomIndex];
-        }
-        WeaponLevelInfo levelitem = mWeaponeLevelData.GetWeaponInfo(grade, 1);
-
-        UniversalObject uObject = new UniversalObject();
-        uObject.ItemInfoIndex = item.mIndex;
+        UniversalObject uObject = BuyNetworkItemCommonProcess(gType, grade);
         int index = mUniqueItemIndex;
         uObject.UniversalIndex = index;
-        uObject.SpriteName = item.mSpriteName;
-        uObject.UniversalName = item.mName;
-        uObject.stat.sGrade.Value = (int)grade + 1;
-        uObject.stat.sTier.Value = item.mTier;
-        uObject.stat.sMinAtt.Value = (long)(UnityEngine.Random.Range(item.mAtt.Min, item.mAtt.Max));
-        uObject.stat.sMaxAtt.Value = UnityEngine.Random.Range((int)uObject.stat.sMinAtt.Value, item.mAtt.Max);
-        uObject.stat.sAttSpeed.Value = UnityEngine.Random.Range(item.mAttSpeed.Min, item.mAttSpeed.Max);
-        uObject.stat.sCriticalDamage.Value = UnityEngine.Random.Range(item.mCritical.Min, item.mCritical.Max);
-        uObject.stat.sCriticalPercent.Value = UnityEngine.Random.Range(item.mCriticalPercent.Min, item.mCriticalPercent.Max);
-
-        uObject.stat.sDurabilityMax.Value = uObject.stat.sDurability.Value = UnityEngine.Random.Range(item.mDurability.Min, item.mDurability.Max);
-
-        uObject.stat.sLevel.Value = 1;
-        uObject.stat.sMaxLevel.Value = Common.MaxLevel[uObject.stat.sGrade.Value - 1];
-        uObject.stat.sExp.Value = 0;
-        uObject.stat.sExpMax.Value = levelitem.mExp;
-        uObject.stat.sReinforcement.Value = 0;
-        uObject.stat.sMaxReinforcement.Value = Common.MaxReinforceValue[uObject.stat.sGrade.Value - 1];
-        uObject.stat.sReinforceAccPercent.Value = Common.ReinforceAbilityValue[uObject.stat.sGrade.Value - 1];
-
-        uObject.stat.mAttributeType = item.mAttributeType;
-        uObject.stat.sSellCost.Value = item.mSellCost;
-        uObject.stat.sAttributeStoneMin.Value = item.mAttributeStone.Min;
-        uObject.stat.sAttributeStoneMax.Value = item.mAttributeStone.Max;
-        uObject.stat.mLegendFlag = item.mLegendFlag;
-        for (int i = 0; i < 7; i++)
-        {
-            uObject.vSkill.Add(new SkillItem());
-        }
         mUniqueItemIndex++;
         AddItem(uObject);
-        SkillGamble(index, null);
-        uObject.InitAbility();
 
-        vWeaponUseInfo[item.mGroup].nGetCount++;
+        vWeaponUseInfo[mWeaponData.GetWeaponInfo(uObject.ItemInfoIndex).mGroup].nGetCount++;
 
         return index;
     }
