@@ -12,6 +12,13 @@ public abstract class SceneTest : IDisposable
     protected static readonly GameServer.Server Server = StartServer();
     protected static readonly string ServerUrl = "http://127.0.0.1:" + Server.Port + "/";
 
+    // Before any test can read Common, also those not on a scene.
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void StartServerFirst()
+    {
+        Assert.NotNull(Server);
+    }
+
     static GameServer.Server StartServer()
     {
         var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
