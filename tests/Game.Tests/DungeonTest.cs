@@ -54,23 +54,6 @@ public class DungeonTest : SceneTest
         Assert.True(done());
     }
 
-    static string Text(string key)
-    {
-        return TextManager.instance.GetText(key);
-    }
-
-    static List<string> Toasts()
-    {
-        var texts = new List<string>();
-        Transform popups = PopupManager.instance.transform;
-        for (int i = 0; i < popups.childCount; i++)
-        {
-            ToastPopup toast = popups.GetChild(i).GetComponent<ToastPopup>();
-            if (toast != null) texts.Add(toast.CommentLabel.text);
-        }
-        return texts;
-    }
-
     [Fact]
     public void NormalDungeonFightsFloorByFloorAndRetriesAFailedBoss()
     {

@@ -38,18 +38,11 @@ public class NetworkTest : SceneTest
         return port;
     }
 
-    static void FramesUntil(Func<bool> done)
-    {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (!done() && clock.Elapsed.TotalSeconds < 15) Player.Frame();
-        Assert.True(done());
-    }
-
     static KeyValuePair<HDNetworkCode, string> Direct(string url)
     {
         KeyValuePair<HDNetworkCode, string>? answer = null;
         NetworkManager.instance.DirectWeb_Request(url, (code, text) => answer = new KeyValuePair<HDNetworkCode, string>(code, text));
-        FramesUntil(() => answer.HasValue);
+        WaitFor(() => answer.HasValue);
         return answer.Value;
     }
 
@@ -80,7 +73,7 @@ public class NetworkTest : SceneTest
     {
         var headers = new Dictionary<string, string> { { "Content-Type", "application/json; charset=utf-8" } };
         WWW www = new WWW("https://hooks.slack.com/services/TEST", Encoding.UTF8.GetBytes("{\"text\":\"hello\"}"), headers);
-        FramesUntil(() => www.isDone);
+        WaitFor(() => www.isDone);
 
         Assert.Null(www.error);
         JsonData recorded = JsonMapper.ToObject(Direct(mUrl + "recorded/").Value);

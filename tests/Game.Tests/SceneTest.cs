@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using HDPopup;
+using HDTextLanguage;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +44,46 @@ public abstract class SceneTest : IDisposable
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", ServerUrl);
         Environment.SetEnvironmentVariable("GAME_SERVER_SIGN_RESULT", null);
         Player.Reset();
+    }
+
+    protected static string Text(string key)
+    {
+        return TextManager.instance.GetText(key);
+    }
+
+    protected static List<string> Toasts()
+    {
+        var texts = new List<string>();
+        Transform t = PopupManager.instance.transform;
+        for (int i = 0; i < t.childCount; i++)
+        {
+            ToastPopup toast = t.GetChild(i).GetComponent<ToastPopup>();
+            if (toast != null) texts.Add(toast.CommentLabel.text);
+        }
+        return texts;
+    }
+
+    protected static List<string> TextPopups()
+    {
+        var texts = new List<string>();
+        Transform t = PopupManager.instance.transform;
+        for (int i = 0; i < t.childCount; i++)
+        {
+            TextPopup popup = t.GetChild(i).GetComponent<TextPopup>();
+            if (popup != null) texts.Add(popup.CommentLabel.text);
+        }
+        return texts;
+    }
+
+    protected static void WaitFor(Func<bool> done, double seconds = 15)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        while (!done() && clock.Elapsed.TotalSeconds < seconds)
+        {
+            Player.Frame();
+            System.Threading.Thread.Sleep(5);
+        }
+        Assert.True(done());
     }
 
     protected static void Frames(int count)

@@ -18,19 +18,12 @@ public class TitleTest : SceneTest
         return UnityEngine.Object.FindObjectOfType<TitleScript>();
     }
 
-    static void FramesUntil(Func<bool> done)
-    {
-        Stopwatch clock = Stopwatch.StartNew();
-        while (!done() && clock.Elapsed.TotalSeconds < 20) Player.Frame();
-        Assert.True(done());
-    }
-
     [Fact]
     public void SignInShowsTheStartButtonAndItsTapLoadsTheGame()
     {
         TitleScript title = StartTitle();
 
-        FramesUntil(() => title.TitleButton.gameObject.activeSelf);
+        WaitFor(() => title.TitleButton.gameObject.activeSelf);
 
         Assert.False(string.IsNullOrEmpty(DataManager.instance.UniqueID));
         Assert.StartsWith("Player", DataManager.instance.mNickName);
@@ -39,7 +32,7 @@ public class TitleTest : SceneTest
         Assert.True(PlayerPrefs.HasKey("SaveData"));
 
         Assert.True(title.TitleButton.Tap());
-        FramesUntil(() => SceneManager.GetActiveScene().name == "Game");
+        WaitFor(() => SceneManager.GetActiveScene().name == "Game");
     }
 
     [Fact]
@@ -48,7 +41,7 @@ public class TitleTest : SceneTest
         Environment.SetEnvironmentVariable("GAME_SERVER_SIGN_RESULT", "-6");
         TitleScript title = StartTitle();
 
-        FramesUntil(() => PopupManager.instance.GetPopup<SelectPopup>(PopupType.SelectPopup) != null);
+        WaitFor(() => PopupManager.instance.GetPopup<SelectPopup>(PopupType.SelectPopup) != null);
 
         SelectPopup popup = PopupManager.instance.GetPopup<SelectPopup>(PopupType.SelectPopup);
         Assert.Equal(HDTextLanguage.TextManager.instance.GetText("NeedUpdateTitleText"), popup.TitleLabel.text);
