@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using HDDefine;
 using HDPopup;
 using UnityEngine;
