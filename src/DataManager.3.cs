@@ -569,8 +569,9 @@ public partial class DataManager : MonoBehaviour
                             AddTicket(1, dungeonType);
                             // The overflow case adds one more ticket through AddTicket, which also
                             // resets the timer to the full period if that ticket reaches the cap;
-                            // otherwise the timer is set from the leftover remainder.
-                            SpecialTicketTime = (mSpecialTicket.Value < Common.SpecialTicketMax) ? SpecialTicketTime - remainTime : Common.SpecialTicketCreateTime;
+                            // otherwise the leftover has already run into the new period, so the
+                            // timer is a full period less the leftover.
+                            SpecialTicketTime = (mSpecialTicket.Value < Common.SpecialTicketMax) ? Common.SpecialTicketCreateTime - remainTime : Common.SpecialTicketCreateTime;
                         }
                     }
                 }
@@ -608,7 +609,7 @@ public partial class DataManager : MonoBehaviour
                         {
                             remainTime2 -= GoldTicketTime;
                             AddTicket(1, dungeonType);
-                            GoldTicketTime = (mGoldDungeonTicket.Value < Common.GoldTicketMax) ? GoldTicketTime - remainTime2 : Common.GoldTicketCreateTime;
+                            GoldTicketTime = (mGoldDungeonTicket.Value < Common.GoldTicketMax) ? Common.GoldTicketCreateTime - remainTime2 : Common.GoldTicketCreateTime;
                         }
                     }
                 }
@@ -646,7 +647,7 @@ public partial class DataManager : MonoBehaviour
                         {
                             remainTime3 -= TreasureTicketTime;
                             AddTicket(1, dungeonType);
-                            TreasureTicketTime = (mTreasureDungeonTicket.Value < Common.TreasureTicketMax) ? TreasureTicketTime - remainTime3 : Common.TreasureTicketCreateTime;
+                            TreasureTicketTime = (mTreasureDungeonTicket.Value < Common.TreasureTicketMax) ? Common.TreasureTicketCreateTime - remainTime3 : Common.TreasureTicketCreateTime;
                         }
                     }
                 }
@@ -684,7 +685,7 @@ public partial class DataManager : MonoBehaviour
                         {
                             remainTime4 -= WorldTicketTime;
                             AddTicket(1, dungeonType);
-                            WorldTicketTime = (mWorldDungeonTicket.Value < Common.WorldTicketMax) ? WorldTicketTime - remainTime4 : Common.WorldTicketCreateTime;
+                            WorldTicketTime = (mWorldDungeonTicket.Value < Common.WorldTicketMax) ? Common.WorldTicketCreateTime - remainTime4 : Common.WorldTicketCreateTime;
                         }
                     }
                 }

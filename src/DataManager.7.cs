@@ -41,7 +41,7 @@ public partial class DataManager : MonoBehaviour {
     public SecValueInt32 GetAchievementCount;
     public int GetADCash;
     public bool GoldTicketChargeFlag;
-    public float GoldTicketTime;
+    public float GoldTicketTime = Common.GoldTicketCreateTime;
     public Dictionary<HDDefine.AchievementType, HDStruct.AchievementInfo> vAchievementList;
     public Dictionary<HDDefine.DeckType, HDStruct.Deck> vDeckStorage;
     public Dictionary<HDDefine.DungeonType, HDStruct.DungeonData> vDungeonDataList;
@@ -227,7 +227,7 @@ public partial class DataManager : MonoBehaviour {
     public SecValueInt32 spCount;
     public System.DateTime SpecialPackageDate;
     public bool SpecialTicketChargeFlag;
-    public float SpecialTicketTime;
+    public float SpecialTicketTime = Common.SpecialTicketCreateTime;
     public Dictionary<string, Spine.Unity.SkeletonDataAsset> vSpineData;
     public SecValueInt32 sRebirthPoint;
     public SecValueInt32 sRefundGold;
@@ -248,7 +248,7 @@ public partial class DataManager : MonoBehaviour {
     public int[] TownStructureLevel;
     public int[] TownStructureLevelImageIndex;
     public bool TreasureTicketChargeFlag;
-    public float TreasureTicketTime;
+    public float TreasureTicketTime = Common.TreasureTicketCreateTime;
     public string UniqueID = string.Empty;
     public bool Update16FirstFreeFlag;
     public List<int> vGambleList;
@@ -267,7 +267,7 @@ public partial class DataManager : MonoBehaviour {
     public List<HDStruct.DungeonClearInfo> vTreasureDungeonInfo;
     public List<HDStruct.WeaponUseInfo> vWeaponUseInfo;
     public bool WorldTicketChargeFlag;
-    public float WorldTicketTime;
+    public float WorldTicketTime = Common.WorldTicketCreateTime;
 
     static readonly byte[] sSaveKey = Encoding.UTF8.GetBytes("HDIdleDungeonSaveFileKey20170301");
 
@@ -349,7 +349,9 @@ public partial class DataManager : MonoBehaviour {
                 writer.Write(false);
                 writer.Write(false);
 
-                writer.Write(mLastSaveDateTime.Ticks);
+                // mLastSaveDateTime stays the time of the save that was read: the title saves again
+                // before the Game scene counts the time away from it.
+                writer.Write(HDTime.Time.Ticks);
 
                 // UniversalItem
                 writer.Write(vItemList.Count);
@@ -439,7 +441,7 @@ public partial class DataManager : MonoBehaviour {
                 for (int i = 0; i < vVillageDataList.Count; i++)
                 {
                     writer.Write((int)vVillageDataList[(HDDefine.BuildingType)i].mNowExp);
-                    writer.Write(vVillageDataList[(HDDefine.BuildingType)i].mBuildNowTime);
+                    writer.Write((int)vVillageDataList[(HDDefine.BuildingType)i].mBuildNowTime);
                     writer.Write(vVillageDataList[(HDDefine.BuildingType)i].mLevel);
                     writer.Write(vVillageDataList[(HDDefine.BuildingType)i].BuildingFlag);
                 }

@@ -111,15 +111,41 @@ public class GameScript : SceneBase
         DM.GuideMissionRefresh();
         InventoryRefresh();
         DM.TeleportDungeon(DungeonType.NormalDungeon1);
+
+        float awayTime = (float)(HDTime.Time - DM.mLastSaveDateTime).TotalSeconds;
+        if (DM.SpecialTicketChargeFlag) DM.MinusTicketTime(awayTime, SelectDungeonType.SpecialDungeon);
+        if (DM.GoldTicketChargeFlag) DM.MinusTicketTime(awayTime, SelectDungeonType.GoldDungeon);
+        if (DM.TreasureTicketChargeFlag) DM.MinusTicketTime(awayTime, SelectDungeonType.TreasureDungeon);
+        if (DM.WorldTicketChargeFlag) DM.MinusTicketTime(awayTime, SelectDungeonType.WorldDungeon);
     }
 
     protected override void Process()
     {
         mRankingInfoRefreshTime += Time.deltaTime;
 
+        DataManager DM = DataManager.instance;
+        if (DM.SpecialTicketChargeFlag) TicketCharge(ref DM.SpecialTicketTime, Common.SpecialTicketCreateTime, SelectDungeonType.SpecialDungeon);
+        if (DM.GoldTicketChargeFlag) TicketCharge(ref DM.GoldTicketTime, Common.GoldTicketCreateTime, SelectDungeonType.GoldDungeon);
+        if (DM.TreasureTicketChargeFlag) TicketCharge(ref DM.TreasureTicketTime, Common.TreasureTicketCreateTime, SelectDungeonType.TreasureDungeon);
+        if (DM.WorldTicketChargeFlag) TicketCharge(ref DM.WorldTicketTime, Common.WorldTicketCreateTime, SelectDungeonType.WorldDungeon);
+
         if (Input.GetKeyUp(KeyCode.Escape) && !PopupManager.instance.mBlockFlag && !DataManager.instance.mTouchBlockFlag)
         {
             PopupManager.instance.AndroidBackKeyPopupCheck();
+        }
+    }
+
+    /// <summary>
+    /// At zero a ticket comes and the next period starts with what is left over; AddTicket sets a
+    /// full period once the ticket reaches the cap.
+    /// </summary>
+    void TicketCharge(ref float ticketTime, float createTime, SelectDungeonType dungeonType)
+    {
+        ticketTime -= Time.deltaTime;
+        if (ticketTime <= 0f)
+        {
+            ticketTime += createTime;
+            DataManager.instance.AddTicket(1, dungeonType);
         }
     }
 

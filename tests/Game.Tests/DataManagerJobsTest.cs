@@ -4,6 +4,7 @@ using System.Linq;
 using GooglePlayGames;
 using HDDefine;
 using HDModel;
+using HDPopup;
 using HDTextLanguage;
 using LitJson;
 using TorsaZa;
@@ -49,6 +50,62 @@ public class DataManagerJobsTest : DataManagerTestBase
         Assert.Equal(max + 1, ticket.Value);
         DM.MinusTicketTime(createTime * 3, type);
         Assert.Equal(max + 1, ticket.Value);
+    }
+
+    // The Game scene as the start builds it, over this test's DataManager.
+    static void StartGameScene()
+    {
+        new GameObject("PopupManager").AddComponent<PopupManager>();
+        Scenes.BuildGame();
+        Player.Frame();
+    }
+
+    [Fact]
+    public void AUsedTicketComesBackOverFramesUpToTheCap()
+    {
+        StartGameScene();
+        DM.UseTicket(1, SelectDungeonType.GoldDungeon);
+        Time.deltaTime = 10f;
+        try
+        {
+            Frames((int)(Common.GoldTicketCreateTime / 10f) - 1);
+            Assert.Equal(Common.GoldTicketMax - 1, DM.mGoldDungeonTicket.Value);
+            Frames(1);
+            Assert.Equal(Common.GoldTicketMax, DM.mGoldDungeonTicket.Value);
+            Assert.False(DM.GoldTicketChargeFlag);
+            Frames(400);
+            Assert.Equal(Common.GoldTicketMax, DM.mGoldDungeonTicket.Value);
+            Assert.Equal(Common.GoldTicketCreateTime, DM.GoldTicketTime);
+        }
+        finally
+        {
+            Time.deltaTime = 1f / 60f;
+        }
+    }
+
+    // An hour and ten minutes away: the special charge fills up, the world charge gives four
+    // tickets and keeps what is left of its period.
+    [Fact]
+    public void TheGameSceneStartGivesTheTicketsOfTheTimeAway()
+    {
+        DM.UseTicket(Common.WorldTicketMax, SelectDungeonType.WorldDungeon);
+        DM.Update16FirstFreeFlag = true;
+        DM.SpecialTicketTime = 100f;
+        DM.WorldTicketTime = 300f;
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        HDTime.TimeInitialize(now - 4200);
+        DM.SaveDataFile();
+        HDTime.TimeInitialize(now);
+
+        DM = NewDataManager();
+        DM.ReadDataFile(false);
+        Assert.True(DM.SpecialTicketChargeFlag);
+        StartGameScene();
+
+        Assert.Equal(Common.SpecialTicketMax, DM.mSpecialTicket.Value);
+        Assert.False(DM.SpecialTicketChargeFlag);
+        Assert.Equal(4, DM.mWorldDungeonTicket.Value);
+        Assert.InRange(DM.WorldTicketTime, 899f, 900f);
     }
 
     [Fact]

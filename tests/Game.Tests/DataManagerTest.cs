@@ -91,6 +91,7 @@ public class DataManagerTest : DataManagerTestBase
         DM.addCash(67);
         DM.vDungeonDataList[DungeonType.NormalDungeon2].sDungeonLevel.Value = 9;
         UniversalObject weapon = DM.GetInventoryItem(DM.BuyItemSelectGrade((Grade)2));
+        DM.vVillageDataList[BuildingType.Market].mBuildNowTime = 60f;
         DM.SaveDataFile();
 
         DataManager loaded = NewDataManager();
@@ -108,6 +109,7 @@ public class DataManagerTest : DataManagerTestBase
         Assert.Equal(weapon.stat.sAttSpeed.Value, back.stat.sAttSpeed.Value, 3);
         Assert.Equal(weapon.vSkill[0].nSkillIndex, back.vSkill[0].nSkillIndex);
         Assert.Equal(DM.mUniqueItemIndex, loaded.mUniqueItemIndex);
+        Assert.Equal(60f, loaded.vVillageDataList[BuildingType.Market].mBuildNowTime);
     }
 
     [Fact]
