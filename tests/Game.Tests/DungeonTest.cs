@@ -175,7 +175,7 @@ public class DungeonTest : SceneTest
     [InlineData(DungeonType.DragonRaid)]
     public void SpecialDungeonRunEndsInItsResultPopupWithItsRewards(DungeonType type)
     {
-        DM.vDeckStorage[DM.mDeckType].ItemIndexs[0] = DM.BuyItem(ItemGambleType.Gamble1);
+        DM.vDeckStorage[DM.mDeckType].ItemIndexs[0] = DM.BuyItemSelectGrade((Grade)2);
         DM.mWeeklySelectFloor = 1;
         DM.mTreasureSelectFloor = 1;
         DM.sDragonsMaxHp[(int)DM.mDifficultyType].Value = DM.sDragonsNowHp[(int)DM.mDifficultyType].Value = 500;
