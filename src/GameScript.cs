@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// The Game scene's script: the scene's UI as DataManager and the dungeons reach it through
-/// DataManager.GM, the effect pools and the normal dungeons.
+/// DataManager.GM, the effect pools, the normal dungeons and the tickets' recharge.
 /// </summary>
 public class GameScript : SceneBase
 {
