@@ -315,6 +315,13 @@ public partial class DataManager : MonoBehaviour {
                 List<HDStruct.WeaponInfo> AccListGambleBonus = mWeaponData.GetItem(MixGrade, RandomTierGambleBonus);
                 int tRandomIndexGambleBonus = UnityEngine.Random.Range(0, AccListGambleBonus.Count);
                 HDStruct.WeaponInfo itemGambleBonus = AccListGambleBonus[tRandomIndexGambleBonus];
+                // Same redraw rule as the network builders. The tier's list must hold a weapon
+                // with mMixFlag set.
+                while (!itemGambleBonus.mMixFlag)
+                {
+                    tRandomIndexGambleBonus = UnityEngine.Random.Range(0, AccListGambleBonus.Count);
+                    itemGambleBonus = AccListGambleBonus[tRandomIndexGambleBonus];
+                }
                 // Star6 draws are announced in chat only when chat is available. The message is
                 // JSON with the nickname, a type code and the weapon index. Type 0 marks this
                 // bonus path, and 1 marks the Mix and Tutorial paths.
@@ -331,14 +338,6 @@ public partial class DataManager : MonoBehaviour {
                     writer.Write(itemGambleBonus.mIndex);
                     writer.WriteObjectEnd();
                     HDChat.instance.Send(builder.ToString(), false, string.Empty);
-                }
-
-                // Same redraw rule as the network builders. The tier's list must hold a weapon
-                // with mMixFlag set.
-                while (!itemGambleBonus.mMixFlag)
-                {
-                    tRandomIndexGambleBonus = UnityEngine.Random.Range(0, AccListGambleBonus.Count);
-                    itemGambleBonus = AccListGambleBonus[tRandomIndexGambleBonus];
                 }
                 HDStruct.WeaponLevelInfo levelitemGambleBonus = mWeaponeLevelData.GetWeaponInfo(MixGrade, 1);
 
@@ -394,6 +393,11 @@ public partial class DataManager : MonoBehaviour {
                 List<HDStruct.WeaponInfo> AccListMix= mWeaponData.GetItem(MixGrade, RandomTierMix);
                 int tRandomIndexMix = UnityEngine.Random.Range(0, AccListMix.Count);
                 HDStruct.WeaponInfo itemMix = AccListMix[tRandomIndexMix];
+                while (!itemMix.mMixFlag)
+                {
+                    tRandomIndexMix = UnityEngine.Random.Range(0, AccListMix.Count);
+                    itemMix = AccListMix[tRandomIndexMix];
+                }
                 // Same chat announcement as the bonus path, sent with type 1.
                 if (itemMix.mGrade == HDDefine.Grade.Star6 && HDChat.instance.CanChat())
                 {
@@ -408,12 +412,6 @@ public partial class DataManager : MonoBehaviour {
                     writer.Write(itemMix.mIndex);
                     writer.WriteObjectEnd();
                     HDChat.instance.Send(builder.ToString(), false, string.Empty);
-                }
-
-                while (!itemMix.mMixFlag)
-                {
-                    tRandomIndexMix = UnityEngine.Random.Range(0, AccListMix.Count);
-                    itemMix = AccListMix[tRandomIndexMix];
                 }
                 HDStruct.WeaponLevelInfo levelitemMix = mWeaponeLevelData.GetWeaponInfo(MixGrade, 1);
 
@@ -467,6 +465,11 @@ public partial class DataManager : MonoBehaviour {
                 List<HDStruct.WeaponInfo> AccList = mWeaponData.GetItem(MixGrade, RandomTier);
                 int tRandomIndex = UnityEngine.Random.Range(0, AccList.Count);
                 HDStruct.WeaponInfo item = AccList[tRandomIndex];
+                while (!item.mMixFlag)
+                {
+                    tRandomIndex = UnityEngine.Random.Range(0, AccList.Count);
+                    item = AccList[tRandomIndex];
+                }
                 if (item.mGrade == HDDefine.Grade.Star6 && HDChat.instance.CanChat())
                 {
                     StringBuilder builder = new StringBuilder();
@@ -480,12 +483,6 @@ public partial class DataManager : MonoBehaviour {
                     writer.Write(item.mIndex);
                     writer.WriteObjectEnd();
                     HDChat.instance.Send(builder.ToString(), false, string.Empty);
-                }
-
-                while (!item.mMixFlag)
-                {
-                    tRandomIndex = UnityEngine.Random.Range(0, AccList.Count);
-                    item = AccList[tRandomIndex];
                 }
                 HDStruct.WeaponLevelInfo levelitem = mWeaponeLevelData.GetWeaponInfo(MixGrade, 1);
 

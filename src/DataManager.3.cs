@@ -1001,6 +1001,7 @@ public partial class DataManager : MonoBehaviour
     {
         GM.ConstructionParents[(int)type].SetActive(false);
         vVillageDataList[type].BuildingFlag = false;
+        mBuildingConstructionFlag = false;
         // Assumes exactly seven building types, the same seven summed for village points.
         for (int i = 0; i < 7; i++)
         {

@@ -131,6 +131,11 @@ public partial class DataManager : MonoBehaviour
                         break;
                     case RewardType.Define3Ticket:
                         {
+                            if (instance.isInventoryFullAndAdvice(0))
+                            {
+                                return;
+                            }
+
                             ArtifactGamblePopup popup =
                                 PopupManager.instance.CreatePopup<ArtifactGamblePopup>(PopupType.GamblePopup);
                             popup.Setting(ItemGambleType.Define3, 0);
@@ -677,9 +682,19 @@ public partial class DataManager : MonoBehaviour
                 PopupManager.instance.CreateToast(TextManager.instance.GetText("LoadLessPlayTimeText"));
                 break;
             case CloudResultCode.LoadSuccess:
+                // The state in play is saved first, so that data that does not read through can
+                // be undone by reading this save back.
+                SaveDataFile();
                 // The attendance reward time is stamped before the data is read and saved.
                 mAttend28RewardLastGotDate = HDTime.Time;
                 ReadDataFile(true, data);
+                // Data that does not read through is a failed load.
+                if (!LoadDataFileCompleteFlag)
+                {
+                    ReadDataFile(false);
+                    PopupManager.instance.CreateTextPopup(TextManager.instance.GetText("LoadFailedText"), false, PopupAddType.Overlap);
+                    break;
+                }
                 TouchBlock(true, true);
                 // The local copy under "SaveData" is dropped before rewriting, so the file written
                 // below comes only from the data just read.

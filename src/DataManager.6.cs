@@ -707,6 +707,7 @@ public partial class DataManager : MonoBehaviour {
                 }
 
                 var AllRuneInfoCount = reader.ReadInt32();
+                vRuneItemList.Clear();
                 for( int i = 0; i < AllRuneInfoCount; i++)
                 {
                     HDStruct.RuneItem Info = new HDStruct.RuneItem();
@@ -878,8 +879,7 @@ public partial class DataManager : MonoBehaviour {
                 ijCount.Value = reader.ReadInt32();
                 pcCount.Value = reader.ReadInt32();
 
-                // This is set on success, and the catch sets it too. It means the load attempt
-                // finished, not that it succeeded.
+                // Set only once every read got through; the catch clears it.
                 LoadDataFileCompleteFlag = true;
 
                 // The backup-load flag is cleared only on a load that got through every read.
@@ -891,9 +891,7 @@ public partial class DataManager : MonoBehaviour {
         }
         catch (Exception e)
         {
-            // Even a failed load marks loading complete, so waiting code moves on with whatever
-            // state the partial read left.
-            LoadDataFileCompleteFlag = true;
+            LoadDataFileCompleteFlag = false;
             Debug.Log("telviNo " +  e.Message + " : Create file was fail");
 
         }

@@ -627,6 +627,7 @@ public partial class DataManager : MonoBehaviour {
         }
 
         //무기사용 리스트
+        vWeaponUseInfo.Clear();
         for (int i = 0; i < 7; i++)
         {
             List<HDStruct.WeaponInfo> vData = mWeaponData.GetWeaponGradeData((HDDefine.Grade)i);

@@ -531,8 +531,12 @@ public class DungeonEquipObject : MonoBehaviour {
 
 		// -1 marks the slot as empty; ClickItem ignores clicks while it holds this value.
 		mObjectIndex = (-1);
+		mUO = null;
 
-        RuneRectBasic.gameObject.SetActive(false);
+        if (RuneSprite != null)
+        {
+            RuneRectBasic.gameObject.SetActive(false);
+        }
 
         UDObjectSetting(HDDefine.AttributeUpDownType.None);
     }

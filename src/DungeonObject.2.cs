@@ -189,9 +189,9 @@ public partial class DungeonObject : MonoBehaviour
 
 				#region 죽은 몬스터가 속성이므로 속성 돌을 일정량 제공한다
 
-				// The int overload of Random.Range excludes its upper bound, so counts run from
-				// Min to Max - 1. When Min equals Max, it returns Min.
-				int tRandAttributeCount = UnityEngine.Random.Range(mMonsterData.AttributeCount.Min, mMonsterData.AttributeCount.Max);
+				// The +1 makes Max reachable under the exclusive upper bound of the int
+				// Random.Range.
+				int tRandAttributeCount = UnityEngine.Random.Range(mMonsterData.AttributeCount.Min, mMonsterData.AttributeCount.Max + 1);
 
 				if(tRandAttributeCount != 0)
 				{

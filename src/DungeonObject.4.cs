@@ -77,7 +77,7 @@ public partial class DungeonObject : MonoBehaviour
         {
             if ( (int)mDungeonType < (int)HDDefine.DungeonType.GoldDungeon )
             {
-                value += (int)( DM.GetJobAbilityValue( Index, (HDDefine.HeroJobAbilityType)( mDungeonEquipObjects[Index].mUO.stat.mAttributeType + 4 ), mDungeonType ) * 100f );
+                value += (int)( DM.GetJobAbilityValue( heroIndex, (HDDefine.HeroJobAbilityType)( mDungeonEquipObjects[Index].mUO.stat.mAttributeType + 4 ), mDungeonType ) * 100f );
             }
             else
             {

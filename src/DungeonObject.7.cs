@@ -546,7 +546,7 @@ public partial class DungeonObject : MonoBehaviour
                     break;
             }
 
-            DM.GM.PublicHPSlider.value = 1.0f;
+            DM.GM.PublicHPSlider.value = (float)mMonsterData.HP / (float)mMonsterData.MaxHP;
             DM.GM.HpLabel.text = string.Format("{0:#,##0} HP", mMonsterData.HP);
         }
 

@@ -39,14 +39,16 @@ public class Purchaser : MonoBehaviour
 
 	public void BuyProduct(IAPProduct product)
 	{
-        // Both in-progress flags are set even when there is no worker, so a purchase with no store
-        // never gets a result to clear them.
-        HDStore.StoreManager.instance.m_bNowBuyFlag = true;
-
-        DataManager.instance.misPurchasing = true;
-
+        // The in-progress flags are set only when a worker is there to bring the result that
+        // clears them.
         if ( m_worker != null )
-		    m_worker.BuyProduct(product);
+        {
+            HDStore.StoreManager.instance.m_bNowBuyFlag = true;
+
+            DataManager.instance.misPurchasing = true;
+
+            m_worker.BuyProduct(product);
+        }
 	}
 
 	/// <summary>

@@ -281,10 +281,7 @@ public class TitleScript : SceneBase
                                     DataManager.instance.sActionCount.Value++;
                                     NetworkManager.instance.Web_Request(new Web_ActionCount(null), false);
 
-                                    // If "nick" is missing, the indexer may throw instead of
-                                    // returning null, depending on how LitJson handles a missing
-                                    // key.
-                                    DataManager.instance.mNickName = ServerData["nick"] != null ? ServerData["nick"].ToString() : "empty";
+                                    DataManager.instance.mNickName = ServerData.Keys.Contains("nick") && ServerData["nick"] != null ? ServerData["nick"].ToString() : "empty";
                                     if (ServerData.Keys.Contains("time"))
                                     {
                                         HDTime.TimeInitialize(long.Parse(ServerData["time"].ToString()));

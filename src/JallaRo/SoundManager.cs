@@ -200,10 +200,10 @@ namespace JallaRo
 
             if (mJallaRoList[SoundType.SOUND].ContainsKey(sound))
             {
-                // The volume argument is not used. Playback starts at 1.0, and the next line
-                // lowers that stream to 0.5.
+                // Playback starts at 1.0, and the next line sets that stream to half the asked
+                // volume.
                 int index = AndroidNativeAudio.play(mJallaRoList[SoundType.SOUND][sound].vSoundIndexs[0], 1.0f, -1.0f, 1, 0, 1.0f);
-                AndroidNativeAudio.setVolume(index, 0.5f, -1.0f);
+                AndroidNativeAudio.setVolume(index, 0.5f * volume, -1.0f);
             }
         }
 
@@ -265,9 +265,7 @@ namespace JallaRo
         {
             // Any exception from the release calls is swallowed, so quitting is not interrupted.
             // The effect loop expects the effect enum values to run in one block from Door to
-            // Gamble.
-            AndroidNativeAudio.releasePool();
-
+            // Gamble. The pool is released last, once its streams are paused and unloaded.
             try
             {
                 for (int i = (int)eSound.TitleBGM; i <= (int)eSound.VillageBGM; i++)
@@ -292,6 +290,8 @@ namespace JallaRo
             {
 
             }
+
+            AndroidNativeAudio.releasePool();
         }
     }
 }

@@ -130,6 +130,7 @@ public class DataManagerJobsTest : DataManagerTestBase
         DM.BuidComplete(BuildingType.ForgeHouse);
         Assert.Equal(1, forge.mLevel);
         Assert.False(forge.BuildingFlag);
+        Assert.False(DM.mBuildingConstructionFlag);
         Assert.Equal(0f, forge.mBuildNowTime);
         Assert.Equal(table.mExp + table.mLevelPerExp, forge.mExp);
         Assert.False(gm.ConstructionParents[(int)BuildingType.ForgeHouse].activeSelf);

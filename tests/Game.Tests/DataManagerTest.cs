@@ -92,9 +92,11 @@ public class DataManagerTest : DataManagerTestBase
         DM.vDungeonDataList[DungeonType.NormalDungeon2].sDungeonLevel.Value = 9;
         UniversalObject weapon = DM.GetInventoryItem(DM.BuyItemSelectGrade((Grade)2));
         DM.vVillageDataList[BuildingType.Market].mBuildNowTime = 60f;
+        DM.vRuneItemList.Add(new HDStruct.RuneItem { nRuneIndex = 1, nUniqueIndex = 7 });
         DM.SaveDataFile();
 
         DataManager loaded = NewDataManager();
+        loaded.ReadDataFile(false);
         loaded.ReadDataFile(false);
 
         Assert.True(loaded.LoadDataFileCompleteFlag);
@@ -110,6 +112,7 @@ public class DataManagerTest : DataManagerTestBase
         Assert.Equal(weapon.vSkill[0].nSkillIndex, back.vSkill[0].nSkillIndex);
         Assert.Equal(DM.mUniqueItemIndex, loaded.mUniqueItemIndex);
         Assert.Equal(60f, loaded.vVillageDataList[BuildingType.Market].mBuildNowTime);
+        Assert.Equal(7, Assert.Single(loaded.vRuneItemList).nUniqueIndex);
     }
 
     [Fact]
@@ -127,7 +130,7 @@ public class DataManagerTest : DataManagerTestBase
 
         DM.ReadDataFile(false);
 
-        Assert.True(DM.LoadDataFileCompleteFlag);
+        Assert.False(DM.LoadDataFileCompleteFlag);
         Assert.Equal(0L, DM.sGold.Value);
         Assert.Empty(DM.vItemList);
         Assert.Equal(1, DM.vDungeonDataList[DungeonType.NormalDungeon1].sDungeonLevel.Value);
@@ -157,6 +160,32 @@ public class DataManagerTest : DataManagerTestBase
         Assert.False(Player.QuitRequested);
         Frames(30);
         Assert.True(Player.QuitRequested);
+    }
+
+    // Cloud data cut short after its gold: a failed load that leaves the state in play as it was.
+    [Fact]
+    public void CloudLoadThatDoesNotReadThroughFailsAndKeepsTheStateInPlay()
+    {
+        System.Reflection.BindingFlags hidden = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+        DM.addGold(555);
+        DM.SaveDataFile();
+        byte[] save = (byte[])typeof(DataManager).GetMethod("DecryptFile", hidden).Invoke(DM, new object[] { Convert.FromBase64String(PlayerPrefs.GetString("SaveData")) });
+        byte[] cloud = (byte[])typeof(DataManager).GetMethod("EncryptFile", hidden).Invoke(DM, new object[] { save.Take(100).ToArray() });
+        PlayerPrefs.DeleteKey("SaveData");
+
+        DataManager device = NewDataManager();
+        device.addGold(999);
+        device.CloudLoadDataCallback(HDModel.CloudResultCode.LoadSuccess, cloud);
+
+        Assert.Equal(999L, device.sGold.Value);
+        Assert.Contains(Text("LoadFailedText"), TextPopups());
+        Assert.DoesNotContain(Text("LoadSuccessReStart"), TextPopups());
+        Assert.False(device.NotSaveFlag);
+        DataManager restarted = NewDataManager();
+        restarted.ReadDataFile(false);
+        Assert.Equal(999L, restarted.sGold.Value);
+        Frames(130);
+        Assert.False(Player.QuitRequested);
     }
 
     [Fact]

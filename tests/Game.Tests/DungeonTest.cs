@@ -244,8 +244,45 @@ public class DungeonTest : SceneTest
 
         Assert.Equal(up, slot.AttributeUpObject.activeSelf);
         Assert.Equal(down, slot.AttributeDownObject.activeSelf);
+        // Emptied, also on a slot made without rune widgets, it marks nothing.
+        slot.RuneSprite = null;
+        slot.RuneRectBasic = null;
         slot.Empty();
+        slot.AttributeUDSetting(monster);
         Assert.False(slot.AttributeUpObject.activeSelf || slot.AttributeDownObject.activeSelf);
+    }
+
+    // The second dungeon's first slot is hero 5's: only its job's water bonus counts, not hero 0's.
+    [Fact]
+    public void AHitInTheSecondDungeonTakesTheElementBonusOfItsOwnHero()
+    {
+        DM.vDungeonDataList[DungeonType.NormalDungeon1].sDungeonBestLevel.Value = Common.DungeonOpenCondition[1, 0];
+        Player.Frame();
+        DungeonObject second = DM.mDungeonObjectList[DungeonType.NormalDungeon2];
+        UniversalObject weapon = DM.GetInventoryItem(Equip(second, 0));
+        weapon.stat.mAttributeType = AttributeType.Water;
+        weapon.stat.sMinAtt.Value = weapon.stat.sMaxAtt.Value = 10000;
+        weapon.stat.sCriticalPercent.Value = 0;
+        weapon.stat.sDurability.Value = weapon.stat.sDurabilityMax.Value = 100000;
+        weapon.vSkill.ForEach(s => s.nSkillIndex = -1);
+        weapon.InitAbility();
+        second.DungeonEquipInfoRefresh();
+        second.mMonsterData.Dex = 0;
+        second.mMonsterData.HP = second.mMonsterData.MaxHP = 100000000;
+        Func<long> hit = () =>
+        {
+            long hp = second.mMonsterData.HP;
+            FramesUntil(() => second.mMonsterData.HP != hp, 100);
+            return hp - second.mMonsterData.HP;
+        };
+
+        long plain = hit();
+        DM.addCash(DM.mHeroJobData.GetData(5).mOpenCost);
+        Assert.True(DM.BuyHeroJob(5));
+        DM.UseHeroJob(0, 5);
+        Assert.Equal(plain, hit());
+        DM.UseHeroJob(5, 5);
+        Assert.True(hit() > plain);
     }
 
     [Fact]

@@ -34,6 +34,22 @@ public class TitleTest : SceneTest
         WaitFor(() => SceneManager.GetActiveScene().name == "Game");
     }
 
+    // A sign answer of 0 with no nickname in it.
+    [Fact]
+    public void SignWithoutANicknameStillSavesAndShowsTheStartButton()
+    {
+        TitleScript title = StartTitle();
+        PlayerPrefs.DeleteKey("SaveData");
+
+        typeof(TitleScript).GetMethod("serverLoginCallback", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .Invoke(title, new object[] { HDNetwork.HDNetworkCode.NetworkSuccess, "{\"result\":0,\"token\":\"next\"}" });
+
+        Assert.Equal("empty", DataManager.instance.mNickName);
+        Assert.Equal("next", DataManager.instance.mServerConfirmToken);
+        Assert.True(PlayerPrefs.HasKey("SaveData"));
+        Assert.True(title.TitleButton.gameObject.activeSelf);
+    }
+
     [Fact]
     public void ForcedUpdateShowsItsPopupAndNoStartButton()
     {
