@@ -331,9 +331,9 @@ public partial class DataManager : MonoBehaviour {
 	{
 		HDStruct.HeroJobLocalData lData = mHeroJobData.GetData(index);
 		if (order == 0)
-			return lData.mAbility1Value + 4 * lData.mAbility1Acc;
+			return lData.mAbility1Value + PackageHeroJobReinforce * lData.mAbility1Acc;
 		else
-			return lData.mAbility2Value + 4 * lData.mAbility2Acc;
+			return lData.mAbility2Value + PackageHeroJobReinforce * lData.mAbility2Acc;
 	}
 	public int GetUIJobReinforceValue(int index)
 	{
@@ -463,7 +463,7 @@ public partial class DataManager : MonoBehaviour {
 	/// </summary>
 	public void Rebirth()
 	{
-		for( int i = 0; i < 5; i ++ )
+		for( int i = 0; i < (int)HDDefine.DungeonType.Count; i ++ )
 		{
 			vDungeonDataList[(HDDefine.DungeonType)i].sDungeonLevel.Value = 1;
 			vDungeonDataList[(HDDefine.DungeonType)i].mPartyExp = 0;

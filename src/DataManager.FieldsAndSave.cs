@@ -625,8 +625,8 @@ public partial class DataManager : MonoBehaviour {
                 writer.Write(sReinforceHammer5.Value);
                 writer.Write(sReinforceHammer6.Value);
 
-                writer.Write(vRankingList.Count - 13);
-                for (int i = 13; i < vRankingList.Count; i++)
+                writer.Write(vRankingList.Count - (int)HDDefine.DungeonType.TreasureMap);
+                for (int i = (int)HDDefine.DungeonType.TreasureMap; i < vRankingList.Count; i++)
                 {
                     WriteRanking(writer, vRankingList[(HDDefine.DungeonType)i]);
                 }

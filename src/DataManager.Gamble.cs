@@ -59,7 +59,7 @@ public partial class DataManager : MonoBehaviour {
         uObject.stat.sAttributeStoneMax.Value = item1.mAttributeStone.Max;
         uObject.stat.mLegendFlag = item1.mLegendFlag;
         // The seven empty skill slots are created before SkillGamble is called. Keep this order.
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < (int)HDDefine.Skill.Max; i++)
         {
             uObject.vSkill.Add(new HDStruct.SkillItem());
         }
@@ -147,7 +147,7 @@ public partial class DataManager : MonoBehaviour {
                 uObject.stat.sAttributeStoneMin.Value = item2.mAttributeStone.Min;
                 uObject.stat.sAttributeStoneMax.Value = item2.mAttributeStone.Max;
                 uObject.stat.mLegendFlag = item2.mLegendFlag;
-                for (int i = 0; i < 7; i++)
+                for (int i = 0; i < (int)HDDefine.Skill.Max; i++)
                 {
                     uObject.vSkill.Add(new HDStruct.SkillItem());
                 }
@@ -196,7 +196,7 @@ public partial class DataManager : MonoBehaviour {
                 uObjectGambleBonus.stat.sAttributeStoneMin.Value = itemGambleBonus.mAttributeStone.Min;
                 uObjectGambleBonus.stat.sAttributeStoneMax.Value = itemGambleBonus.mAttributeStone.Max;
                 uObjectGambleBonus.stat.mLegendFlag = itemGambleBonus.mLegendFlag;
-                for (int i = 0; i < 7; i++)
+                for (int i = 0; i < (int)HDDefine.Skill.Max; i++)
                 {
                     uObjectGambleBonus.vSkill.Add(new HDStruct.SkillItem());
                 }
@@ -269,7 +269,7 @@ public partial class DataManager : MonoBehaviour {
         uObject.stat.sAttributeStoneMin.Value = item2.mAttributeStone.Min;
         uObject.stat.sAttributeStoneMax.Value = item2.mAttributeStone.Max;
         uObject.stat.mLegendFlag = item2.mLegendFlag;
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < (int)HDDefine.Skill.Max; i++)
         {
             uObject.vSkill.Add(new HDStruct.SkillItem());
         }
@@ -373,7 +373,7 @@ public partial class DataManager : MonoBehaviour {
                 uObjectGambleBonus.stat.sAttributeStoneMin.Value = itemGambleBonus.mAttributeStone.Min;
                 uObjectGambleBonus.stat.sAttributeStoneMax.Value = itemGambleBonus.mAttributeStone.Max;
                 uObjectGambleBonus.stat.mLegendFlag = itemGambleBonus.mLegendFlag;
-                for (int i = 0; i < 7; i++)
+                for (int i = 0; i < (int)HDDefine.Skill.Max; i++)
                 {
                     uObjectGambleBonus.vSkill.Add(new HDStruct.SkillItem());
                 }
@@ -444,7 +444,7 @@ public partial class DataManager : MonoBehaviour {
                 uObjectMix.stat.sAttributeStoneMin.Value = itemMix.mAttributeStone.Min;
                 uObjectMix.stat.sAttributeStoneMax.Value = itemMix.mAttributeStone.Max;
                 uObjectMix.stat.mLegendFlag = itemMix.mLegendFlag;
-                for (int i = 0; i < 7; i++)
+                for (int i = 0; i < (int)HDDefine.Skill.Max; i++)
                 {
                     uObjectMix.vSkill.Add(new HDStruct.SkillItem());
                 }
@@ -517,7 +517,7 @@ public partial class DataManager : MonoBehaviour {
                 uObject.stat.sAttributeStoneMin.Value = item.mAttributeStone.Min;
                 uObject.stat.sAttributeStoneMax.Value = item.mAttributeStone.Max;
                 uObject.stat.mLegendFlag = item.mLegendFlag;
-                for (int i = 0; i < 7; i++)
+                for (int i = 0; i < (int)HDDefine.Skill.Max; i++)
                 {
                     uObject.vSkill.Add(new HDStruct.SkillItem());
                 }
@@ -579,7 +579,7 @@ public partial class DataManager : MonoBehaviour {
         uObject.stat.sAttributeStoneMin.Value = item1.mAttributeStone.Min;
         uObject.stat.sAttributeStoneMax.Value = item1.mAttributeStone.Max;
         uObject.stat.mLegendFlag = item1.mLegendFlag;
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < (int)HDDefine.Skill.Max; i++)
         {
             uObject.vSkill.Add(new HDStruct.SkillItem());
         }
@@ -649,7 +649,7 @@ public partial class DataManager : MonoBehaviour {
         uObject.stat.sAttributeStoneMin.Value = item2.mAttributeStone.Min;
         uObject.stat.sAttributeStoneMax.Value = item2.mAttributeStone.Max;
         uObject.stat.mLegendFlag = item2.mLegendFlag;
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < (int)HDDefine.Skill.Max; i++)
         {
             uObject.vSkill.Add(new HDStruct.SkillItem());
         }

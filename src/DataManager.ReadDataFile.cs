@@ -643,21 +643,21 @@ public partial class DataManager : MonoBehaviour {
                 var WorldRankingCount = reader.ReadInt32();
                 for (int i = 0; i < WorldRankingCount; i++)
                 {
-                    // World rankings are keyed from DungeonType 13 upward, so i = 0 maps to type
-                    // 13. They are separate from the rankings below TreasureMap read earlier.
-                    vRankingList[(HDDefine.DungeonType)(i + 13)].nFloor.Value = reader.ReadInt32();
-                    vRankingList[(HDDefine.DungeonType)(i + 13)].nPartyLevel.Value = reader.ReadInt32();
-                    vRankingList[(HDDefine.DungeonType)(i + 13)].nPrevRanking = reader.ReadInt32();
-                    vRankingList[(HDDefine.DungeonType)(i + 13)].nNowRanking = reader.ReadInt32();
+                    // World rankings are keyed from TreasureMap upward, so i = 0 maps to TreasureMap.
+                    // They are separate from the rankings below TreasureMap read earlier.
+                    vRankingList[HDDefine.DungeonType.TreasureMap + i].nFloor.Value = reader.ReadInt32();
+                    vRankingList[HDDefine.DungeonType.TreasureMap + i].nPartyLevel.Value = reader.ReadInt32();
+                    vRankingList[HDDefine.DungeonType.TreasureMap + i].nPrevRanking = reader.ReadInt32();
+                    vRankingList[HDDefine.DungeonType.TreasureMap + i].nNowRanking = reader.ReadInt32();
 
                     for (int j = 0; j < 5; j++)
                     {
-                        vRankingList[(HDDefine.DungeonType)(i + 13)].vUOs[j].ItemInfoIndex = reader.ReadInt32();
-                        vRankingList[(HDDefine.DungeonType)(i + 13)].vUOs[j].UniversalIndex = reader.ReadInt32();
+                        vRankingList[HDDefine.DungeonType.TreasureMap + i].vUOs[j].ItemInfoIndex = reader.ReadInt32();
+                        vRankingList[HDDefine.DungeonType.TreasureMap + i].vUOs[j].UniversalIndex = reader.ReadInt32();
 
-                        vRankingList[(HDDefine.DungeonType)(i + 13)].vHeroInfo[j].nUseJobIndex = reader.ReadInt32();
-                        vRankingList[(HDDefine.DungeonType)(i + 13)].vHeroInfo[j].nLevel = reader.ReadInt32();
-                        vRankingList[(HDDefine.DungeonType)(i + 13)].vHeroInfo[j].nReinforce = reader.ReadInt32();
+                        vRankingList[HDDefine.DungeonType.TreasureMap + i].vHeroInfo[j].nUseJobIndex = reader.ReadInt32();
+                        vRankingList[HDDefine.DungeonType.TreasureMap + i].vHeroInfo[j].nLevel = reader.ReadInt32();
+                        vRankingList[HDDefine.DungeonType.TreasureMap + i].vHeroInfo[j].nReinforce = reader.ReadInt32();
                     }
                 }
 

@@ -809,7 +809,7 @@ public partial class DataManager : MonoBehaviour
     public void AllDungeonInfoRefresh()
     {
         // The first five DungeonType values are the normal dungeons; locked ones are skipped.
-        for (int i = 0; i < 5; i++) //Gold 던전 미포함.
+        for (int i = 0; i < (int)DungeonType.GoldDungeon; i++) //Gold 던전 미포함.
         {
             if (mDungeonObjectList[(DungeonType)i].mDungeonData.mUnlockFlag)
             {

@@ -193,13 +193,13 @@ public partial class DataManager : MonoBehaviour {
 
 
         //버프 저장공간
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < (int)HDDefine.DungeonType.Count; i++)
         {
             // Buff records form a grid of 5 dungeon types by 6 buff types, each starting unused
             // with zero time.
             Dictionary<HDDefine.BuffType, HDStruct.BuffData> vSub = new Dictionary<HDDefine.BuffType, HDStruct.BuffData>();
 
-            for (int j = 0; j < 6; j++)
+            for (int j = 0; j < (int)HDDefine.BuffType.Count; j++)
             {
                 HDStruct.BuffData vBuffData = new HDStruct.BuffData();
 
@@ -426,7 +426,7 @@ public partial class DataManager : MonoBehaviour {
         {
             List<HDStruct.DungeonClearInfo> vClearInfos = new List<HDStruct.DungeonClearInfo>();
 
-            for (int j = 0; j < mWeeklyDungeonData.GetFloorCount((HDDefine.DungeonType)(i + 6)); j++)
+            for (int j = 0; j < mWeeklyDungeonData.GetFloorCount(HDDefine.DungeonType.FireDungeon + i); j++)
             {
                 HDStruct.DungeonClearInfo vClearInfo = new HDStruct.DungeonClearInfo();
 
@@ -437,7 +437,7 @@ public partial class DataManager : MonoBehaviour {
                 vClearInfos.Add(vClearInfo);
             }
 
-            vWeeklyDungeonInfo.Add((HDDefine.DungeonType)(i + 6), vClearInfos);
+            vWeeklyDungeonInfo.Add(HDDefine.DungeonType.FireDungeon + i, vClearInfos);
         }
 
         if (mTreasureDungeonData == null)
@@ -824,7 +824,7 @@ public partial class DataManager : MonoBehaviour {
         sGiftMagicStoneTimeBackup = new SecValueInt64();
         sGiftMagicStoneTimeBackup.Value = 0;
 
-        sBuffAccCount = new SecValueInt32[5];
+        sBuffAccCount = new SecValueInt32[(int)HDDefine.DungeonType.Count];
         for(int i = 0; i < sBuffAccCount.Length; i++)
         {
             sBuffAccCount[i] = new SecValueInt32();

@@ -66,7 +66,7 @@ public partial class DungeonObject : MonoBehaviour
         value += mDungeonEquipObjects[Index].mUO.vSkillAbilityValue[(HDDefine.SkillType)( (int)HDDefine.SkillType.Passive_AttFire + (int)mDungeonEquipObjects[Index].mUO.stat.mAttributeType )].mSingle;
         if ( mSkillUseState[Index] == HDDefine.SkillUseState.Using )
         {
-            value += mDungeonEquipObjects[Index].mUO.vSkillAbilityValue[(HDDefine.SkillType)( (int)HDDefine.SkillType.Passive_AttFire + (int)mDungeonEquipObjects[Index].mUO.stat.mAttributeType + 23 )].mSingle;
+            value += mDungeonEquipObjects[Index].mUO.vSkillAbilityValue[HDDefine.SkillType.Active_AttributeFireAttUp + (int)mDungeonEquipObjects[Index].mUO.stat.mAttributeType].mSingle;
         }
 
         value += (int)( DM.GetJobAbilityValue( heroIndex, HDDefine.HeroJobAbilityType.AttackUp, mDungeonType ) * 100f );
@@ -110,8 +110,8 @@ public partial class DungeonObject : MonoBehaviour
                 break;
         }
 
-        value += DM.GetBuildingAbilityValue( (HDDefine.VillageAbilityType)( 1 + (int)mDungeonEquipObjects[Index].mUO.stat.sGrade.Value - 1 ) ) * 100f;
-        value += DM.GetBuildingAbilityValue( (HDDefine.VillageAbilityType)( 20 + (int)mDungeonEquipObjects[Index].mUO.stat.mAttributeType ) ) * 100f;
+        value += DM.GetBuildingAbilityValue( HDDefine.VillageAbilityType.Star1WeaponAttUp + mDungeonEquipObjects[Index].mUO.stat.sGrade.Value - 1 ) * 100f;
+        value += DM.GetBuildingAbilityValue( HDDefine.VillageAbilityType.FireAttributeUp + (int)mDungeonEquipObjects[Index].mUO.stat.mAttributeType ) * 100f;
         if ( (int)mDungeonType < (int)HDDefine.DungeonType.GoldDungeon )
         {
             value += Common.PartyLevelPerAttValue * mDungeonData.mPartyLevel.Value * 100f;

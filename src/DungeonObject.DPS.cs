@@ -28,7 +28,7 @@ public partial class DungeonObject : MonoBehaviour // 던전 클래스 (타입 �
 
 				// The first five dungeon types each own a block of five heroes, so type 2, slot 3
 				// is hero 13. Later types read the current deck.
-				if((int)mDungeonType < 5) // 월드 던전 이전
+				if((int)mDungeonType < (int)HDDefine.DungeonType.GoldDungeon) // 월드 던전 이전
 				{
 					iRealHeroIndex = iEquip + (int)mDungeonType*5;
 				}
@@ -94,9 +94,9 @@ public partial class DungeonObject : MonoBehaviour // 던전 클래스 (타입 �
 				if(mSkillUseState[iEquip] == HDDefine.SkillUseState.Using)
 					fAttUp += mDungeonEquipObjects[iEquip].mUO.vSkillAbilityValue[HDDefine.SkillType.Active_FireAttUp + (int)mDungeonEquipObjects[iEquip].mUO.stat.mAttributeType].mSingle; // 속성별 증가 스킬 추가 공격력
 				
-				if((int)mDungeonType < 5) // 월드 던전 이전
+				if((int)mDungeonType < (int)HDDefine.DungeonType.GoldDungeon) // 월드 던전 이전
 				{
-					// The party level bonus and the hero's flat attack apply only below type 5.
+					// The party level bonus and the hero's flat attack apply only below GoldDungeon.
 					// They are added before the percentage step, so they get scaled too.
 					fAttUp += Common.PartyLevelPerAttValue*mDungeonData.mPartyLevel.Value*100;
 					lMinAttack += DataManager.instance.vHeroList[iRealHeroIndex].nAttackValue;
@@ -144,10 +144,10 @@ public partial class DungeonObject : MonoBehaviour // 던전 클래스 (타입 �
 				lMaxAttack += (long)((lMaxAttack) * (fAttUp + fAttMaxUp) * 0.0001f);
 
 
-				if((int)mDungeonType < 5)
+				if((int)mDungeonType < (int)HDDefine.DungeonType.GoldDungeon)
 				{
 					// The temporary buff multiplies the result after all percentage bonuses, and
-					// only below type 5.
+					// only below GoldDungeon.
 					if(DM.vBuffData[mDungeonType][HDDefine.BuffType.AttUp].bUseFlag) // 공격력 증가 일시 효과
 					{
 						lMinAttack = (long)(lMinAttack * DM.BuffActiveAccValue(mDungeonType));

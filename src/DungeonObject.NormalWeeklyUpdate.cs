@@ -66,10 +66,9 @@ public partial class DungeonObject : MonoBehaviour
 						// truncated to int before it is added.
 						tSkillExpAcc += (int)(DM.GetJobAbilityValue(i + (int)mDungeonData.mDungeonType * 5, HeroJobAbilityType.ExpUp, mDungeonType) * 100);
 
-						// Building abilities are laid out one per dungeon type: exp from offset
-						// 32, party exp from 27, gold from 15. The VillageAbilityType order must
-						// follow DungeonType.
-						tSkillExpAcc += (int)(DM.GetBuildingAbilityValue((VillageAbilityType)(32 + (int)mDungeonType)) * 100);
+						// Building abilities are laid out one per dungeon type: exp, party exp and
+						// gold. The VillageAbilityType order must follow DungeonType.
+						tSkillExpAcc += (int)(DM.GetBuildingAbilityValue(VillageAbilityType.NormalDungeon1WeaponExpUp + (int)mDungeonType) * 100);
 						
 						// Accumulators are in hundredths of a percent. With Exp 200 and an
 						// accumulator of 2500, the result is 200 + ceil(50) = 250.
@@ -104,7 +103,7 @@ public partial class DungeonObject : MonoBehaviour
 
 						tSkillExpAccValue += (int)(DM.GetJobAbilityValue(i + (int)mDungeonData.mDungeonType * 5, HeroJobAbilityType.PartyExpUp, mDungeonType) * 100);
 
-						tSkillExpAccValue += (int)(DM.GetBuildingAbilityValue((VillageAbilityType)(27 + (int)mDungeonType)) * 100);
+						tSkillExpAccValue += (int)(DM.GetBuildingAbilityValue(VillageAbilityType.NormalDungeon1PartyExpUp + (int)mDungeonType) * 100);
 					}
 				}
 
@@ -179,7 +178,7 @@ public partial class DungeonObject : MonoBehaviour
 				}
 				// The building bonus is scaled by 0.01, not 0.0001, and is applied after the buff
 				// multiplier. With 1000 gold and an ability value of 5, this adds 50.
-				nMonsterGold += Mathf.CeilToInt(nMonsterGold * DataManager.instance.GetBuildingAbilityValue((VillageAbilityType)(15 + (int)mDungeonType)) * 0.01f);
+				nMonsterGold += Mathf.CeilToInt(nMonsterGold * DataManager.instance.GetBuildingAbilityValue(VillageAbilityType.Normal1DungeonGoldUp + (int)mDungeonType) * 0.01f);
 
 				DM.addGold(nMonsterGold);
 

@@ -419,7 +419,7 @@ public partial class DungeonObject : MonoBehaviour
         MonsterChange();
 
         // Panels from index 5 on do not take touches or drag the scroll view.
-        if (index >= 5)
+        if (index >= (int)DungeonType.GoldDungeon)
         {
             mCollider.enabled = false;
             mDrag.enabled = false;
