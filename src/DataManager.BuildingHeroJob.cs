@@ -179,7 +179,7 @@ public partial class DataManager : MonoBehaviour {
 		{
 			// Heroes are grouped five per dungeon type. Hero 7 reads the entry for dungeon type 1,
 			// slot 2. Attack grows linearly with hero level, and a level-0 hero gets 0.
-			HDStruct.VillageHeroInfo info = mVillageHeroData.GetData( (HDDefine.DungeonType)(int)(i/5), i%5 );
+			HDStruct.VillageHeroInfo info = mVillageHeroData.GetData( (HDDefine.DungeonType)(i/5), i%5 );
 			vHeroList[i].nAttackValue = info.nAttackValue * vHeroList[i].nLevel;
 		}
 	}
@@ -557,8 +557,6 @@ public partial class DataManager : MonoBehaviour {
 	/// </summary>
 	public void GuideMissionRefresh()
 	{
-        bool bWhile = true;
-		
 		if ( mGuideMissionData.GetCount() > sGuideMissionOrder.Value )
 		{
 			HDStruct.GuideData gData = mGuideMissionData.GetData(sGuideMissionOrder.Value);
@@ -649,7 +647,7 @@ public partial class DataManager : MonoBehaviour {
 			}
 			GM.GuideRewardValue.ForceText(string.Format(Common.numberFormat, gData.nRewardValue));
 			// The "new" marker shows only when the condition is met and the hide flag is true.
-			GM.GuideNewSprite.SetActive( gData.nRewardCondition <= sGuideMissionNowValue.Value && GM.GuideMissionHideFlag == bWhile );
+			GM.GuideNewSprite.SetActive( gData.nRewardCondition <= sGuideMissionNowValue.Value && GM.GuideMissionHideFlag );
 			// The claim button is full white when the reward is claimable and grey at 0.3
 			// otherwise. Every state color is set to the same value, so hover and press do not
 			// change it.

@@ -620,9 +620,6 @@ public partial class DataManager : MonoBehaviour {
                 vInfo.nReinforce = 0;
 
                 mLegendForgeInfoList.Add(vInfo);
-
-                SecValueInt32 vData = new SecValueInt32();
-                vData.Value = 0;
             }
         }
 
@@ -715,13 +712,13 @@ public partial class DataManager : MonoBehaviour {
         mMoveDamageEffectStorage = new HDStorageObject<MoveDamageEffect>();
         mMoveDamageEffectStorage.Initialize("Prefab/Effect/MoveDamageEffectLabel", GM.EffectPool, 20);
 
-        mAttackEffectStoreage = new HDStorageObject<EffectScript>(); ;
+        mAttackEffectStoreage = new HDStorageObject<EffectScript>();
         mAttackEffectStoreage.Initialize("Prefab/Effect/NormalAttackEffect", GM.EffectPool, 20);
 
-        mDoubleAttackEffectStoreage = new HDStorageObject<EffectScript>(); ;
+        mDoubleAttackEffectStoreage = new HDStorageObject<EffectScript>();
         mDoubleAttackEffectStoreage.Initialize("Prefab/Effect/DoubleAttack", GM.EffectPool, 10);
 
-        mTripleAttackEffectStoreage = new HDStorageObject<EffectScript>(); ;
+        mTripleAttackEffectStoreage = new HDStorageObject<EffectScript>();
         mTripleAttackEffectStoreage.Initialize("Prefab/Effect/TripleAttack", GM.EffectPool, 10);
 
         mTownUpEffectStorage = new HDStorageObject<ParticleLabelScript>();

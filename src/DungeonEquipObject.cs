@@ -315,8 +315,8 @@ public class DungeonEquipObject : MonoBehaviour {
 			stringBuilder.Append(mUO.stat.sDurabilityMax.Value); 
 			stringBuilder.Append("/"); 
 			stringBuilder.Append(mUO.stat.sDurabilityMax.Value); 
-			DurabilityLabel.text = (stringBuilder.ToString());
-			DurabilitySlider.value = (1);
+			DurabilityLabel.text = stringBuilder.ToString();
+			DurabilitySlider.value = 1;
 			mRepairObject.SetActive(false);
 		}
 		else
@@ -325,7 +325,7 @@ public class DungeonEquipObject : MonoBehaviour {
 			stringBuilder.Append(mUO.stat.sDurability.Value); 
 			stringBuilder.Append("/"); 
 			stringBuilder.Append(mUO.stat.sDurabilityMax.Value); 
-			DurabilityLabel.text = (stringBuilder.ToString());
+			DurabilityLabel.text = stringBuilder.ToString();
 			// Float division gives the 0..1 fill, e.g. 37/50 = 0.74. A max of 0 would give NaN or
 			// infinity.
 			DurabilitySlider.value = ((float)mUO.stat.sDurability.Value / (float)mUO.stat.sDurabilityMax.Value);
@@ -530,7 +530,7 @@ public class DungeonEquipObject : MonoBehaviour {
 		mSkillUsePossibleEffect.SetActive(false);
 
 		// -1 marks the slot as empty; ClickItem ignores clicks while it holds this value.
-		mObjectIndex = (-1);
+		mObjectIndex = -1;
 		mUO = null;
 
         if (RuneSprite != null)
@@ -607,7 +607,7 @@ public class DungeonEquipObject : MonoBehaviour {
 			stringBuilder.Append(mUO.stat.sDurability.Value); 
 			stringBuilder.Append("/"); 
 			stringBuilder.Append(mUO.stat.sDurabilityMax.Value); 
-			DurabilityLabel.text = (stringBuilder.ToString());
+			DurabilityLabel.text = stringBuilder.ToString();
 			DurabilitySlider.value = (mUO.stat.sDurability.Value) / (float)mUO.stat.sDurabilityMax.Value;
 		}
 	}
@@ -647,7 +647,7 @@ public class DungeonEquipObject : MonoBehaviour {
 		// The skill is used only when it is ready, the weapon is not broken and the slot is not
 		// covered by the inability object. Otherwise a broken weapon outside Diablo-type dungeons
 		// opens the repair popup instead.
-		if(mObjectIndex != (-1) 
+		if(mObjectIndex != -1 
 			&& mUO != null 
 			&& mUO.mActiveSkillUseState == HDDefine.SkillUseState.Ready
 			&& mUO.stat.sDurability.Value > 0
@@ -657,7 +657,7 @@ public class DungeonEquipObject : MonoBehaviour {
             // the skill.
             mUO.mActiveSkillUseState = HDDefine.SkillUseState.Use;
         }
-		else if(mObjectIndex != (-1) 
+		else if(mObjectIndex != -1 
 			&& mUO != null 
 			&& mParentObject != null 
 			&& mParentObject.mDungeonType < HDDefine.DungeonAType.Diablo 

@@ -138,17 +138,6 @@ public partial class DungeonObject : MonoBehaviour
 
 					mDungeonData.mPartyMaxExp += Common.PartyExpAccValue;
 
-					long tLong = 0;
-
-					if(DM.mNowViewDungeon == mDungeonType)
-					{
-						tLong = DM.mDungeonObjectList[DM.mNowViewDungeon].mLongDPS;
-					}
-					else
-					{
-						tLong = 0;
-					}
-
 					mDungeonData.mPartyLevel.Value += 1;
 
 					DataManager.instance.BuidingExpUp(BuildingType.HeroHouse, Common.HeroHouseExpUpValue);
@@ -622,7 +611,7 @@ public partial class DungeonObject : MonoBehaviour
 						if(DM.GM != null && DM.GM.PublicBossTimeSlider != null)
 						{
 							// The slider shows the fraction of boss time left.
-							DM.GM.PublicBossTimeSlider.value = mBossMonsterLimitTime / (float)mMonsterData.BossMonsterLimitTime;
+							DM.GM.PublicBossTimeSlider.value = mBossMonsterLimitTime / mMonsterData.BossMonsterLimitTime;
 						}
 					}
 				}
@@ -1000,7 +989,7 @@ public partial class DungeonObject : MonoBehaviour
 				{
 					if(DM.mNowViewDungeon == mDungeonData.mDungeonType)
 					{
-						DM.GM.PublicBossTimeSlider.value = mBossMonsterLimitTime / (float)mMonsterData.BossMonsterLimitTime;
+						DM.GM.PublicBossTimeSlider.value = mBossMonsterLimitTime / mMonsterData.BossMonsterLimitTime;
 					}
 				}
 			}

@@ -182,7 +182,7 @@ public partial class DungeonObject : MonoBehaviour
         // HP falls on every hit, whether or not the hit is shown.
         Damage(damage);
         // The per-slot score is a long, so totals can grow past the int range of a single hit.
-        mDamageScore[Index] += (long)damage;
+        mDamageScore[Index] += damage;
         BottomRankingRefresh();
     }
 
@@ -248,7 +248,7 @@ public partial class DungeonObject : MonoBehaviour
         // HpDecreasing runs before the subtraction so that it receives the HP from before the hit.
         mMonsterData.HP -= damage;
 
-        mTotalDamage += (long)damage;
+        mTotalDamage += damage;
 
 
 

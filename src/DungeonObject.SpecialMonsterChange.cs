@@ -52,7 +52,7 @@ public partial class DungeonObject : MonoBehaviour
         mMonsterData.mRewardValue = monsterInfo.Gold;
 
         //HP 넣는거
-        mMonsterData.MaxHP = monsterInfo.Hp + (long)((float)data.nMonsterLevel * (float)monsterInfo.HpLevelPerAcc);
+        mMonsterData.MaxHP = monsterInfo.Hp + (long)((float)data.nMonsterLevel * monsterInfo.HpLevelPerAcc);
         // A fresh monster always starts at full health, so HP is copied from MaxHP only after
         // MaxHP has been computed.
         mMonsterData.HP = mMonsterData.MaxHP;
@@ -81,14 +81,14 @@ public partial class DungeonObject : MonoBehaviour
         }
 
         //방어력 증가
-        mMonsterData.Def = monsterInfo.Def + (int)((float)data.nMonsterLevel * (float)monsterInfo.DefLevelPerAcc);
+        mMonsterData.Def = monsterInfo.Def + (int)((float)data.nMonsterLevel * monsterInfo.DefLevelPerAcc);
 
         //회피 증가
-        mMonsterData.Dex = monsterInfo.Dex + (int)((float)data.nMonsterLevel * (float)monsterInfo.DexLevelPerAcc);
+        mMonsterData.Dex = monsterInfo.Dex + (int)((float)data.nMonsterLevel * monsterInfo.DexLevelPerAcc);
 
         //몬스터 체력 증가
         isHealer = monsterInfo.isHealer;
-        mMonsterData.Heal = monsterInfo.Heal + (int)((float)data.nMonsterLevel * (float)monsterInfo.HealLevelPerAcc);
+        mMonsterData.Heal = monsterInfo.Heal + (int)((float)data.nMonsterLevel * monsterInfo.HealLevelPerAcc);
         mMonsterData.HealTime = monsterInfo.HealSec;
 
         //속성 넣는거
@@ -259,7 +259,7 @@ public partial class DungeonObject : MonoBehaviour
         mMonsterData.mRewardValue = monsterInfo.Gold;
 
         //어마아마한 hp 넣는거
-        mMonsterData.MaxHP = monsterInfo.Hp + (long)((float)data.nMonsterLevel * (float)monsterInfo.HpLevelPerAcc);
+        mMonsterData.MaxHP = monsterInfo.Hp + (long)((float)data.nMonsterLevel * monsterInfo.HpLevelPerAcc);
         // A fresh monster starts at full health.
         mMonsterData.HP = mMonsterData.MaxHP;
 
@@ -283,14 +283,14 @@ public partial class DungeonObject : MonoBehaviour
         }
 
         //방어력 증가
-        mMonsterData.Def = monsterInfo.Def + (int)((float)data.nMonsterLevel * (float)monsterInfo.DefLevelPerAcc);
+        mMonsterData.Def = monsterInfo.Def + (int)((float)data.nMonsterLevel * monsterInfo.DefLevelPerAcc);
 
         //회피 증가
-        mMonsterData.Dex = monsterInfo.Dex + (int)((float)data.nMonsterLevel * (float)monsterInfo.DexLevelPerAcc);
+        mMonsterData.Dex = monsterInfo.Dex + (int)((float)data.nMonsterLevel * monsterInfo.DexLevelPerAcc);
 
         //몬스터 체력 증가
         isHealer = monsterInfo.isHealer;
-        mMonsterData.Heal = monsterInfo.Heal + (int)((float)data.nMonsterLevel * (float)monsterInfo.HealLevelPerAcc);
+        mMonsterData.Heal = monsterInfo.Heal + (int)((float)data.nMonsterLevel * monsterInfo.HealLevelPerAcc);
         mMonsterData.HealTime = monsterInfo.HealSec;
 
         //속성 넣는거
@@ -464,14 +464,14 @@ public partial class DungeonObject : MonoBehaviour
         }
 
         //방어력 증가
-        mMonsterData.Def = monsterInfo.Def + (int)((float)data.nMonsterLevel * (float)monsterInfo.DefLevelPerAcc);
+        mMonsterData.Def = monsterInfo.Def + (int)((float)data.nMonsterLevel * monsterInfo.DefLevelPerAcc);
 
         //회피 증가
-        mMonsterData.Dex = monsterInfo.Dex + (int)((float)data.nMonsterLevel * (float)monsterInfo.DexLevelPerAcc);
+        mMonsterData.Dex = monsterInfo.Dex + (int)((float)data.nMonsterLevel * monsterInfo.DexLevelPerAcc);
 
         //몬스터 체력 증가
         isHealer = monsterInfo.isHealer;
-        mMonsterData.Heal = monsterInfo.Heal + (int)((float)data.nMonsterLevel * (float)monsterInfo.HealLevelPerAcc);
+        mMonsterData.Heal = monsterInfo.Heal + (int)((float)data.nMonsterLevel * monsterInfo.HealLevelPerAcc);
         mMonsterData.HealTime = monsterInfo.HealSec;
 
         //속성 넣는거

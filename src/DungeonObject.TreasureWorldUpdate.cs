@@ -90,7 +90,7 @@ public partial class DungeonObject : MonoBehaviour
 
                         // With integer bounds, the +1 makes Max reachable because the upper bound
                         // of Random.Range is exclusive. Min 1 and Max 3 yields 1, 2 or 3.
-                        int rewardStone = (int)UnityEngine.Random.Range
+                        int rewardStone = UnityEngine.Random.Range
                             (mMonsterData.AttributeCount.Min, mMonsterData.AttributeCount.Max + 1);
                            
                         if (rewardStone != 0)

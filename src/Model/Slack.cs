@@ -286,8 +286,7 @@ namespace Model
             byte[] data = encoding.GetBytes(payload);
 
             headers.Add("Content-Type", "application/json; charset=utf-8");
-            string channelURL = ABUSINGUrl;
-            WWW www = new WWW(channelURL, data, headers);
+            WWW www = new WWW(ABUSINGUrl, data, headers);
             return www;
         }
         public WWW PushGetItem(Channel channel, string Name, string type,int Itemindex,string ItemName,int usingCost)
@@ -359,8 +358,7 @@ namespace Model
             byte[] data = encoding.GetBytes(payload);
 
             headers.Add("Content-Type", "application/json; charset=utf-8");
-            string channelURL = "https://hooks.slack.com/services/GAMBLE_WEBHOOK_PLACEHOLDER";
-            WWW www = new WWW(channelURL, data, headers);
+            WWW www = new WWW("https://hooks.slack.com/services/GAMBLE_WEBHOOK_PLACEHOLDER", data, headers);
             return www;
         }
 
@@ -430,8 +428,7 @@ namespace Model
             byte[] data = encoding.GetBytes(payload);
 
             headers.Add("Content-Type", "application/json; charset=utf-8");
-            string channelURL = ABUSINGUrl;
-            WWW www = new WWW(channelURL, data, headers);
+            WWW www = new WWW(ABUSINGUrl, data, headers);
             return www;            
         }
     }
