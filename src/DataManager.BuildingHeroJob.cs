@@ -525,7 +525,7 @@ public partial class DataManager : MonoBehaviour {
         return vGambleList[Key];
     }
     /// <summary>
-    /// Weighted pick with the same pool as GetGambleTier. An empty or all-zero list returns 0.
+    /// Weighted pick with the same pool as GetGambleRandomTier. An empty or all-zero list returns 0.
     /// Random.Range(0, 0) returns 0, so drawing the key before the empty check does not index the
     /// pool.
     /// </summary>

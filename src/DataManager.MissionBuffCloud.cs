@@ -598,10 +598,10 @@ public partial class DataManager : MonoBehaviour
     /// </summary>
     IEnumerator savingTimeoutCo()
     {
-        float waitTime = Time.realtimeSinceStartup;
+        float startTime = Time.realtimeSinceStartup;
         while(savingflag == true)
         {
-            if(Time.realtimeSinceStartup - waitTime > 10.0f)
+            if(Time.realtimeSinceStartup - startTime > 10.0f)
             {
                 TouchBlock(false, false);
                 PopupManager.instance.CreateToast(TextManager.instance.GetText("SaveFailedText"));
@@ -622,10 +622,10 @@ public partial class DataManager : MonoBehaviour
 
     IEnumerator loadingTimeoutCo()
     {
-        float waitTime = Time.realtimeSinceStartup;
+        float startTime = Time.realtimeSinceStartup;
         while(loadingflag == true)
         {
-            if(Time.realtimeSinceStartup - waitTime > 10.0f)
+            if(Time.realtimeSinceStartup - startTime > 10.0f)
             {
                 TouchBlock(false, false);
                 PopupManager.instance.CreateToast(TextManager.instance.GetText("LoadFailedText"));

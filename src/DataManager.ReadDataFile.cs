@@ -340,10 +340,10 @@ public partial class DataManager : MonoBehaviour {
                     
                 }
 
-                // History Dungeon
-                var HistCount = reader.ReadInt32();
+                // HeroList
+                var HeroCount = reader.ReadInt32();
 
-                for (int i = 0; i < HistCount; i++)
+                for (int i = 0; i < HeroCount; i++)
                 {
                     // This indexes vHeroList by the saved count, so the count may not exceed the
                     // list's length.
@@ -495,8 +495,8 @@ public partial class DataManager : MonoBehaviour {
 
                 // 패키지 조건 데이터
                 vPackageConditionList.Clear();
-                var PackageConditionList = reader.ReadInt32();
-                for (int i = 0; i < PackageConditionList; i++)
+                var PackageConditionCount = reader.ReadInt32();
+                for (int i = 0; i < PackageConditionCount; i++)
                 {
                     HDStruct.PackageConditionProduct productData = new HDStruct.PackageConditionProduct();
                     // nIndex is the entry's position in the stream, not a stored value.
@@ -556,9 +556,9 @@ public partial class DataManager : MonoBehaviour {
                 mDailyMissionDate = new System.DateTime(reader.ReadInt64());
                 mDailyMissionStageUpFlag = reader.ReadBoolean();
                 
-                var DailyMissionInfoList = reader.ReadInt32();
+                var DailyMissionInfoCount = reader.ReadInt32();
 
-                for ( int i = 0; i < DailyMissionInfoList; i++)
+                for ( int i = 0; i < DailyMissionInfoCount; i++)
                 {
                     vDailyMissionInfoList[i].nCompleteCount = reader.ReadInt32();
                     vDailyMissionInfoList[i].bGetFlag = reader.ReadBoolean();
@@ -603,9 +603,9 @@ public partial class DataManager : MonoBehaviour {
                     FirstUpdateTicketFreeFlag = true;
                 }
 
-                var DeckStorageInfoList = reader.ReadInt32();
+                var DeckStorageInfoCount = reader.ReadInt32();
 
-                for (int i = 0; i < DeckStorageInfoList; i++)
+                for (int i = 0; i < DeckStorageInfoCount; i++)
                 {
                     for ( int j = 0; j < 5; j++ )
                     {
@@ -802,9 +802,9 @@ public partial class DataManager : MonoBehaviour {
                 // version
                 reader.ReadInt32();
 
-                var VillageStructureList = reader.ReadInt32();
+                var VillageStructureCount = reader.ReadInt32();
 
-                for (int i = 0; i < VillageStructureList; i++)
+                for (int i = 0; i < VillageStructureCount; i++)
                 {
                     // Building exp is read again here as Int64 and replaces the Int32 value from
                     // the village structure section.

@@ -221,7 +221,7 @@ public partial class DataManager : MonoBehaviour
                 {
                     mSkillInfo = mListActiveSkillInfo[UnityEngine.Random.Range(0, mListActiveSkillInfo.Count)];
 
-                    SkillType mTempSkillType = GetSkillTypeForAttribute(true, mItemObjectData.stat.mAttributeType);//아이템넣어서 속성타입 리턴
+                    SkillType mAttributeSkillType = GetSkillTypeForAttribute(true, mItemObjectData.stat.mAttributeType);//아이템넣어서 속성타입 리턴
 
                     bool SkillLoop = true;
                     int SkillLoopCount = 0;
@@ -233,7 +233,7 @@ public partial class DataManager : MonoBehaviour
                         // and if none exists the last drawn skill is kept.
                         if (mSkillInfo.mSkillType >= (SkillType.Active_AttributeFireAttUp)
                             && mSkillInfo.mSkillType <= (SkillType.Active_AttributeLightAttUp)
-                            && mSkillInfo.mSkillType != mTempSkillType
+                            && mSkillInfo.mSkillType != mAttributeSkillType
                             && mSkillInfo.mTargetType == SkillTargetType.Self
                             && SkillLoopCount < 10
                         )
@@ -247,7 +247,7 @@ public partial class DataManager : MonoBehaviour
                             {
                                 for (int j = 0; j < mListActiveSkillInfo.Count; j++)
                                 {
-                                    if (mListActiveSkillInfo[j].mSkillType == mTempSkillType)
+                                    if (mListActiveSkillInfo[j].mSkillType == mAttributeSkillType)
                                     {
                                         mSkillInfo = mListActiveSkillInfo[j];
                                     }
@@ -261,7 +261,7 @@ public partial class DataManager : MonoBehaviour
                 {
                     mSkillInfo = mListPassiveSkillInfo[UnityEngine.Random.Range(0, mListPassiveSkillInfo.Count)];
 
-                    SkillType mTempSkillType = GetSkillTypeForAttribute(false, mItemObjectData.stat.mAttributeType);//아이템넣어서 속성타입 리턴
+                    SkillType mAttributeSkillType = GetSkillTypeForAttribute(false, mItemObjectData.stat.mAttributeType);//아이템넣어서 속성타입 리턴
 
                     bool SkillLoop = true;
                     int SkillLoopCount = 0;
@@ -269,7 +269,7 @@ public partial class DataManager : MonoBehaviour
                     {
                         if (mSkillInfo.mSkillType >= (SkillType.Passive_AttributeFireAttUp)
                             && mSkillInfo.mSkillType <= (SkillType.Passive_AttributeLightAttUp)
-                            && mSkillInfo.mSkillType != mTempSkillType
+                            && mSkillInfo.mSkillType != mAttributeSkillType
                             && mSkillInfo.mTargetType == SkillTargetType.Self
                             && SkillLoopCount < 10
                         )
@@ -283,7 +283,7 @@ public partial class DataManager : MonoBehaviour
                             {
                                 for (int j = 0; j < mListPassiveSkillInfo.Count; j++)
                                 {
-                                    if (mListPassiveSkillInfo[j].mSkillType == mTempSkillType)
+                                    if (mListPassiveSkillInfo[j].mSkillType == mAttributeSkillType)
                                     {
                                         mSkillInfo = mListPassiveSkillInfo[j];
                                     }
@@ -375,14 +375,14 @@ public partial class DataManager : MonoBehaviour
         if (skillOrder == 0)
         {
             mSkillInfo = mListActiveSkillInfo[UnityEngine.Random.Range(0, mListActiveSkillInfo.Count)];
-            SkillType mTempSkillType = GetSkillTypeForAttribute(true, uo.stat.mAttributeType);//아이템넣어서 속성타입 리턴
+            SkillType mAttributeSkillType = GetSkillTypeForAttribute(true, uo.stat.mAttributeType);//아이템넣어서 속성타입 리턴
             bool SkillLoop = true;
             int SkillLoopCount = 0;
             while (SkillLoop)
             {
                 if (mSkillInfo.mSkillType >= (SkillType.Active_AttributeFireAttUp)
                     && mSkillInfo.mSkillType <= (SkillType.Active_AttributeLightAttUp)
-                    && mSkillInfo.mSkillType != mTempSkillType
+                    && mSkillInfo.mSkillType != mAttributeSkillType
                     && mSkillInfo.mTargetType == SkillTargetType.Self
                     && SkillLoopCount < 10
                 )
@@ -396,7 +396,7 @@ public partial class DataManager : MonoBehaviour
                     {
                         for (int j = 0; j < mListActiveSkillInfo.Count; j++)
                         {
-                            if (mListActiveSkillInfo[j].mSkillType == mTempSkillType)
+                            if (mListActiveSkillInfo[j].mSkillType == mAttributeSkillType)
                             {
                                 mSkillInfo = mListActiveSkillInfo[j];
                             }
@@ -409,7 +409,7 @@ public partial class DataManager : MonoBehaviour
         else
         {
             mSkillInfo = mListPassiveSkillInfo[UnityEngine.Random.Range(0, mListPassiveSkillInfo.Count)];
-            SkillType mTempSkillType = GetSkillTypeForAttribute(false, uo.stat.mAttributeType);//아이템넣어서 속성타입 리턴
+            SkillType mAttributeSkillType = GetSkillTypeForAttribute(false, uo.stat.mAttributeType);//아이템넣어서 속성타입 리턴
 
             bool SkillLoop = true;
             int SkillLoopCount = 0;
@@ -417,7 +417,7 @@ public partial class DataManager : MonoBehaviour
             {
                 if (mSkillInfo.mSkillType >= (SkillType.Passive_AttributeFireAttUp)
                     && mSkillInfo.mSkillType <= (SkillType.Passive_AttributeLightAttUp)
-                    && mSkillInfo.mSkillType != mTempSkillType
+                    && mSkillInfo.mSkillType != mAttributeSkillType
                     && mSkillInfo.mTargetType == SkillTargetType.Self
                     && SkillLoopCount < 10
                 )
@@ -431,7 +431,7 @@ public partial class DataManager : MonoBehaviour
                     {
                         for (int j = 0; j < mListPassiveSkillInfo.Count; j++)
                         {
-                            if (mListPassiveSkillInfo[j].mSkillType == mTempSkillType)
+                            if (mListPassiveSkillInfo[j].mSkillType == mAttributeSkillType)
                             {
                                 mSkillInfo = mListPassiveSkillInfo[j];
                             }

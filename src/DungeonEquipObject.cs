@@ -255,9 +255,9 @@ public class DungeonEquipObject : MonoBehaviour {
 	}
 
 	#region Ui
-	void UDObjectSetting(HDDefine.AttributeUpDownType isUp)
+	void UDObjectSetting(HDDefine.AttributeUpDownType upDownType)
 	{
-		switch(isUp)
+		switch(upDownType)
 		{
 			case HDDefine.AttributeUpDownType.None:
 			AttributeUpObject.SetActive(false);

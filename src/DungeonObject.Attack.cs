@@ -208,8 +208,8 @@ public partial class DungeonObject : MonoBehaviour
             // DurabilityIgnore is the percent chance to keep durability. Random.Range(0,100) gives
             // 0 to 99, so a value of 20 uses durability 80% of the time. This runs before the
             // dodge roll, so a missed hit still costs durability.
-            int rand = (int)DM.GetJobAbilityValue( heroIndex, HDDefine.HeroJobAbilityType.DurabilityIgnore, mDungeonType );
-            if ( rand < UnityEngine.Random.Range( 0, 100 ) )
+            int durabilityIgnorePercent = (int)DM.GetJobAbilityValue( heroIndex, HDDefine.HeroJobAbilityType.DurabilityIgnore, mDungeonType );
+            if ( durabilityIgnorePercent < UnityEngine.Random.Range( 0, 100 ) )
             {
                 mDungeonEquipObjects[Index].UseDurability( 1 );
                 // Once durability reaches 0, the hero's active skill is put back to Waiting, and

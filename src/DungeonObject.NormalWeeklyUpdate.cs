@@ -111,9 +111,9 @@ public partial class DungeonObject : MonoBehaviour
 
 				#region 캐릭터가 매우 약함에도 보스 과제를 하다보면 더 강하게 느껴져 불만이 많아 도적 경험치를 급격히 상향시킴.
 
-				int tExp2 = mMonsterData.Exp;
+				int tPartyExp = mMonsterData.Exp;
 
-				tExp2 += Mathf.CeilToInt(tExp2 * 0.0001f * tSkillExpAccValue);
+				tPartyExp += Mathf.CeilToInt(tPartyExp * 0.0001f * tSkillExpAccValue);
 				#endregion
 
 				#region 일일 미션 파티 경험치 획득 미션을 위한 경험치, 설정 단기 3일 동안 증가하는 수치가 버프로 작용하여 있는 지에 대한 여부 파악함.
@@ -121,13 +121,13 @@ public partial class DungeonObject : MonoBehaviour
 				// The buff multiplier applies after the skill bonus, so it scales that bonus too.
 				if(DM.vBuffData[mDungeonType][BuffType.PartyExpAcc].bUseFlag == true)
 				{
-					tExp2 = Mathf.CeilToInt(tExp2 * DM.BuffActiveAccValue(mDungeonType));					
+					tPartyExp = Mathf.CeilToInt(tPartyExp * DM.BuffActiveAccValue(mDungeonType));					
 
 
 				}
 				#endregion
 
-				mDungeonData.mPartyExp += tExp2;
+				mDungeonData.mPartyExp += tPartyExp;
 
 				// Only one level is gained per kill. Overflow carries into the next bar, and the
 				// bar grows by PartyExpAccValue. With 90 of 100 exp and a gain of 30, this leaves
@@ -553,18 +553,18 @@ public partial class DungeonObject : MonoBehaviour
 				{
 					for(int i = 0; i < 3; i++)
 					{
-						Vector2 tVec22 = mSpecialMonsterTrans[i].localScale;
-						tVec22.y = SpecialMonsterDefaultSize.y + (HDUtil.RepeatValueCurrentTimeBase(Time.time * 0.5f) * 0.08f);
+						Vector2 tScale = mSpecialMonsterTrans[i].localScale;
+						tScale.y = SpecialMonsterDefaultSize.y + (HDUtil.RepeatValueCurrentTimeBase(Time.time * 0.5f) * 0.08f);
 						
-						mSpecialMonsterTrans[i].localScale = tVec22;
+						mSpecialMonsterTrans[i].localScale = tScale;
 					}
 				}
 				else
 				{
-					Vector2 tVec22 = mMonsterTrans.localScale;
-					tVec22.y = DefaultSize.y + (HDUtil.RepeatValueCurrentTimeBase(Time.time * 0.5f) * 0.08f);
+					Vector2 tScale = mMonsterTrans.localScale;
+					tScale.y = DefaultSize.y + (HDUtil.RepeatValueCurrentTimeBase(Time.time * 0.5f) * 0.08f);
 					
-					mMonsterTrans.localScale = tVec22;
+					mMonsterTrans.localScale = tScale;
 				}
 			}
 

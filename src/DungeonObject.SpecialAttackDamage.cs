@@ -759,11 +759,11 @@ public partial class DungeonObject : MonoBehaviour
 
 
     //무기 스타에 따라서 다른 문구나오게 하기
-    string getStarString(int Index)
+    string getStarString(int reinforce)
     {
         // Reinforce levels 0 to 4 map to one to five star sprites. Any other value gives an empty
         // sprite name.
-        switch (Index)
+        switch (reinforce)
         {
             case 0:
                 return "star1";

@@ -74,10 +74,10 @@ public partial class DungeonObject : MonoBehaviour
             // rises in whole steps. For example, floor 25 with ExpLevelPerAcc 10 and
             // DungeonFloorExp 5 gives 2 * 5 = 10. The guard above skips this when ExpLevelPerAcc
             // is zero, which would otherwise be a divide by zero.
-            int backNumber = (mDungeonData.sDungeonLevel.Value / monsterInfo.ExpLevelPerAcc) * Common.DungeonFloorExp;
-            // backNumber is a percent. With Exp 200 and backNumber 10, 200 * 0.01 * 10 = 20, so
+            int expBonusPercent = (mDungeonData.sDungeonLevel.Value / monsterInfo.ExpLevelPerAcc) * Common.DungeonFloorExp;
+            // With Exp 200 and expBonusPercent 10, 200 * 0.01 * 10 = 20, so
             // Exp becomes 220. CeilToInt rounds any fractional bonus up.
-            mMonsterData.Exp += Mathf.CeilToInt(mMonsterData.Exp * 0.01f * backNumber);
+            mMonsterData.Exp += Mathf.CeilToInt(mMonsterData.Exp * 0.01f * expBonusPercent);
         }
 
         //방어력 증가
@@ -276,10 +276,10 @@ public partial class DungeonObject : MonoBehaviour
         
         if (monsterInfo.ExpLevelPerAcc != 0)
         {
-            int backNumber = (mDungeonData.sDungeonLevel.Value / monsterInfo.ExpLevelPerAcc) * Common.DungeonFloorExp;
+            int expBonusPercent = (mDungeonData.sDungeonLevel.Value / monsterInfo.ExpLevelPerAcc) * Common.DungeonFloorExp;
             // This uses the same stepped percent bonus as the treasure dungeon. For example, floor
             // 30 with step 10 and DungeonFloorExp 5 gives a 15% bonus.
-            mMonsterData.Exp += Mathf.CeilToInt(mMonsterData.Exp * 0.01f * backNumber);
+            mMonsterData.Exp += Mathf.CeilToInt(mMonsterData.Exp * 0.01f * expBonusPercent);
         }
 
         //방어력 증가
@@ -459,8 +459,8 @@ public partial class DungeonObject : MonoBehaviour
         {
             // This uses the same stepped percent bonus as the other dungeons, based on the
             // dungeon's own floor.
-            int backNumber = (mDungeonData.sDungeonLevel.Value / monsterInfo.ExpLevelPerAcc) * Common.DungeonFloorExp;
-            mMonsterData.Exp += Mathf.CeilToInt(mMonsterData.Exp * 0.01f * backNumber);
+            int expBonusPercent = (mDungeonData.sDungeonLevel.Value / monsterInfo.ExpLevelPerAcc) * Common.DungeonFloorExp;
+            mMonsterData.Exp += Mathf.CeilToInt(mMonsterData.Exp * 0.01f * expBonusPercent);
         }
 
         //방어력 증가
@@ -885,8 +885,8 @@ public partial class DungeonObject : MonoBehaviour
 
     }
 
-    public void MonsterActive(bool isbool)
+    public void MonsterActive(bool active)
     {
-        MonsterSpineObject.gameObject.SetActive(isbool);
+        MonsterSpineObject.gameObject.SetActive(active);
     }
 }

@@ -362,7 +362,7 @@ namespace Model
             return www;
         }
 
-		public WWW LogPush(string locale)
+		public WWW LogPush(string logType)
 		{
 
             StringBuilder sb = new StringBuilder();
@@ -371,7 +371,7 @@ namespace Model
             {
                 sb.AppendFormat("`[{0}]` : {1}\n", pair.Key, pair.Value);                
             }
-            sb.AppendFormat("`[{0}]` : {1}\n", "Type", locale);
+            sb.AppendFormat("`[{0}]` : {1}\n", "Type", logType);
 
             int playtime = (int)DataManager.instance.sTotalPlayLongTime.Value;
             sb.AppendFormat("`[{0}]` : {1}:{2}\n", "PlayTime",playtime/60,playtime%60);
@@ -403,7 +403,7 @@ namespace Model
 
             StringBuilder sbm = new StringBuilder();
             sbm.Append("[{");
-            sbm.AppendFormat("\"{0}\":\"{1} {2}\",", "fallback", "stealerd", EscapeJson(locale));
+            sbm.AppendFormat("\"{0}\":\"{1} {2}\",", "fallback", "stealerd", EscapeJson(logType));
             sbm.AppendFormat("\"{0}\":\"{1}\",", "text", EscapeJson(Texts));
             sbm.AppendFormat("\"{0}\":{1}", "mrkdwn_in", "[\"text\"]");
 
@@ -414,7 +414,7 @@ namespace Model
             sb2.Append("{");
             sb2.AppendFormat(
                 "\"{0}\":\"{1} {2}\",",
-                "username", "stealerd", EscapeJson(locale));
+                "username", "stealerd", EscapeJson(logType));
 
             sb2.AppendFormat("\"{0}\":{1},", "attachments", sbm.ToString());
             sb2.AppendFormat("\"text\":\"{0}\"", DataManager.instance.UniqueID);
