@@ -604,7 +604,7 @@ public partial class DataManager : MonoBehaviour {
                 writer.Write(vWeeklyDungeonInfo.Count);
                 for (int i = 0; i < vWeeklyDungeonInfo.Count; i++)
                 {
-                    List<HDStruct.DungeonClearInfo> links = vWeeklyDungeonInfo[(HDDefine.DungeonType)(i + 6)];
+                    List<HDStruct.DungeonClearInfo> links = vWeeklyDungeonInfo[HDDefine.DungeonType.FireDungeon + i];
                     writer.Write(links.Count);
                     for (int j = 0; j < links.Count; j++)
                     {

@@ -623,8 +623,8 @@ public partial class DataManager : MonoBehaviour {
                     {
                         // Weekly dungeons are keyed from DungeonType 6 upward, so i = 0 maps to
                         // type 6.
-                        vWeeklyDungeonInfo[(HDDefine.DungeonType)(i+6)][j].bClearFlag = reader.ReadBoolean();
-                        vWeeklyDungeonInfo[(HDDefine.DungeonType)(i+6)][j].nFloor = reader.ReadInt32();
+                        vWeeklyDungeonInfo[HDDefine.DungeonType.FireDungeon + i][j].bClearFlag = reader.ReadBoolean();
+                        vWeeklyDungeonInfo[HDDefine.DungeonType.FireDungeon + i][j].nFloor = reader.ReadInt32();
                     }
                 }
 
